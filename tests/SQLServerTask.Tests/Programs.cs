@@ -54,10 +54,10 @@ namespace SQLServerTask.Tests
             psi.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + (eventDir ?? NewDir());
             using (Process p = Process.Start(psi))
             {
-                string err = p.StandardError.ReadToEndAsync().Result;
+                var err = p.StandardError.ReadToEndAsync();
                 string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
-                return output + err;
+                return output + err.Result;
             }
         }
 

@@ -166,6 +166,7 @@ namespace SqlServerStandIn
                 if (!Databases.ContainsKey(sys)) AddDatabase(sys, DefaultFiles(sys));
             _listener = new TcpListener(IPAddress.Loopback, Port);
             _listener.Start();
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;     // Port=0 なら空いているポート
             Thread t = new Thread(Accept) { IsBackground = true };
             t.Start();
         }

@@ -45,7 +45,8 @@ namespace SQLServerTask.Tests
         /// <summary>bin/ のプログラムを mono で実行し、標準出力を返す。eventDir にイベントログが書かれる。</summary>
         public static string Run(string exe, string args, string eventDir = null)
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + args);
+            // mono は引数の文字列をシェルのように分けるので、'\' をそのまま渡すには重ねる
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + args.Replace("\\", "\\\\"));
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             psi.RedirectStandardError = true;

@@ -2052,10 +2052,10 @@ namespace SQLServerTaskCon
                 smo.ConnectionContext.Connect();
 
                 // xp_cmdshell をもとの状態にする
-                if (smo.Configuration.ShowAdvancedOptions.ConfigValue == 1)
+                if (smo.Configuration.ShowAdvancedOptions.ConfigValue == 0)
                 {
-                    // xp_cmdshell が無効
-                    if (smo.Configuration.XPCmdShellEnabled.ConfigValue == 0)
+                    // xp_cmdshell が有効
+                    if (smo.Configuration.XPCmdShellEnabled.ConfigValue == 1)
                     {
                         smo.Configuration.ShowAdvancedOptions.ConfigValue = 1;
                         smo.Configuration.Alter();
@@ -2067,8 +2067,8 @@ namespace SQLServerTaskCon
                 }
                 else
                 {
-                    // xp_cmdshell が無効
-                    if (smo.Configuration.XPCmdShellEnabled.ConfigValue == 0)
+                    // xp_cmdshell が有効
+                    if (smo.Configuration.XPCmdShellEnabled.ConfigValue == 1)
                     {
                         smo.Configuration.XPCmdShellEnabled.ConfigValue = 0;
                         smo.Configuration.Alter();

@@ -209,6 +209,12 @@ namespace SQLServerTaskCon
                 {
                     return false;
                 }
+
+                // バックアップファイルの削除
+                if (!DeleteBackup())
+                {
+                    return false;
+                }
                 
                 return true;
             }

@@ -40,6 +40,7 @@ namespace SQLServerTask.Tests
         public void SqlsvbkBacksUpTwoDatabases()
         {
             Programs.SetRegistry(flags: "0");
+            S.Configure("SQL1", 0, 0);
             S.Fill("SQL1", "db1", 300000);
             string local = Programs.NewDir();
             string output = Programs.Run("SQLSVBK.exe", Args("SQL1", "db1,db2", local, "/Method:0 /Save:0"));
@@ -125,7 +126,7 @@ namespace SQLServerTask.Tests
             // 知らない版は 0 とされ、版を調べられなかったとして止まる
             Assert.EndsWith("SQL Serverのバージョンを調べることができませんでした。\n", Programs.Run("SQLSVBK.exe", Args("NEW", "db1", local)));
             // 元から有効な xp_cmdshell は有効のまま
-            S.Scalar("SQL2", "EXEC sp_configure 'show advanced options', 1;RECONFIGURE;EXEC sp_configure 'xp_cmdshell', 1;RECONFIGURE");
+            S.Configure("SQL2", 1, 1);
             Programs.Run("SQLSVBK.exe", Args("SQL2", "db1", local));
             Assert.Equal(1, XpCmdShell("SQL2"));
         }

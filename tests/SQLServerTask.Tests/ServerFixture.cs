@@ -67,6 +67,13 @@ namespace SQLServerTask.Tests
             }
         }
 
+        /// <summary>構成を決める（失敗した仕事は xp_cmdshell を有効のまま残すので、テストの前に決めておく）</summary>
+        public void Configure(string name, int showAdvancedOptions, int xpCmdShell)
+        {
+            Scalar(name, "EXEC sp_configure 'show advanced options', 1;RECONFIGURE;EXEC sp_configure 'xp_cmdshell', " + xpCmdShell +
+                ";RECONFIGURE;EXEC sp_configure 'show advanced options', " + showAdvancedOptions + ";RECONFIGURE");
+        }
+
         public void Dispose()
         {
             Host.Stop();

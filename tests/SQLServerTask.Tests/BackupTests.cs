@@ -31,10 +31,6 @@ namespace SQLServerTask.Tests
                 @" /RemoteDir:C:\backup /LocalDir:" + Win(local) + " " + extra;
         }
 
-        private int XpCmdShell(string inst)
-        {
-            return Convert.ToInt32(S.Scalar(inst, "SELECT value FROM sys.configurations WHERE name = 'xp_cmdshell'"));
-        }
 
         [Fact]
         public void SqlsvbkBacksUpTwoDatabases()
@@ -54,7 +50,7 @@ namespace SQLServerTask.Tests
             }
             Assert.True(new FileInfo(Directory.GetFiles(local, "db1-*")[0]).Length > 300000);
             // 元は無効だった xp_cmdshell は無効に戻る
-            Assert.Equal(0, XpCmdShell("SQL1"));
+            Assert.Equal(0, S.XpCmdShell("SQL1"));
         }
 
         [Fact]
@@ -128,7 +124,7 @@ namespace SQLServerTask.Tests
             // 元から有効な xp_cmdshell は有効のまま
             S.Configure("SQL2", 1, 1);
             Programs.Run("SQLSVBK.exe", Args("SQL2", "db1", local));
-            Assert.Equal(1, XpCmdShell("SQL2"));
+            Assert.Equal(1, S.XpCmdShell("SQL2"));
         }
     }
 }

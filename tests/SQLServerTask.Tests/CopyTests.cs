@@ -31,10 +31,6 @@ namespace SQLServerTask.Tests
             return File.ReadAllBytes(S.Disk(inst, S[inst].Databases[db][0].Physical));
         }
 
-        private int XpCmdShell(string inst)
-        {
-            return Convert.ToInt32(S.Scalar(inst, "SELECT value FROM sys.configurations WHERE name = 'xp_cmdshell'"));
-        }
 
         [Fact]
         public void SqlsvcpCopiesTwoDatabasesToAnotherServer()
@@ -54,8 +50,8 @@ namespace SQLServerTask.Tests
             Assert.Empty(Directory.GetFiles(local));
             Assert.Empty(Directory.GetFiles(S.Disk("SQL1", @"C:\work"), "db?.bak"));
             Assert.Empty(Directory.GetFiles(S.Disk("SQL2", @"C:\work"), "*.bak"));
-            Assert.Equal(0, XpCmdShell("SQL1"));
-            Assert.Equal(0, XpCmdShell("SQL2"));
+            Assert.Equal(0, S.XpCmdShell("SQL1"));
+            Assert.Equal(0, S.XpCmdShell("SQL2"));
         }
 
         [Fact]

@@ -74,6 +74,11 @@ namespace SQLServerTask.Tests
                 ";RECONFIGURE;EXEC sp_configure 'show advanced options', " + showAdvancedOptions + ";RECONFIGURE");
         }
 
+        public int XpCmdShell(string name)
+        {
+            return Convert.ToInt32(Scalar(name, "SELECT value FROM sys.configurations WHERE name = 'xp_cmdshell'"));
+        }
+
         public void Dispose()
         {
             Host.Stop();

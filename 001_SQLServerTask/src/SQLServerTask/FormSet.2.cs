@@ -269,6 +269,7 @@ namespace SQLServerTask
 					comboBoxTrigger.Items.RemoveAt(comboBoxTrigger.Items.IndexOf("-未設定-"));
 				// The label number is SelectedIndex+1. With nothing selected (-1) this gives "0:".
 				comboBoxTrigger.Items.Add((comboBoxTrigger.SelectedIndex+1).ToString() + ":" + Trigger.ToString());
+				SetFromTriggerToForm(0);
 			}
 			catch(Exception ex)
 			{

@@ -265,6 +265,26 @@ namespace SQLServerTask.Tests
         }
 
         [Fact]
+        public void MainWindowListsTasksAndOpensTheChosenOne()
+        {
+            new ScheduledTasks().CreateTask("Weekly").Save();
+            using (Dialogs d = new Dialogs())
+            {
+                FormMain main = new FormMain();
+                ListBox list = Forms.Get<ListBox>(main, "listBoxTasks");
+                Assert.Equal(new[] { "Weekly" }, list.Items.Cast<string>().ToArray());
+                string shown = null;
+                d.Answer = f => { shown = Forms.Get<TextBox>(f, "textBoxTaskName").Text; Forms.Click(f, "buttonCancel_Click"); };
+                list.SelectedIndex = 0;
+                Forms.Click(main, "buttonEdit_Click");
+                Assert.Equal("Weekly", shown);
+                d.Answer = f => { shown = f.GetType().Name; f.Close(); };
+                Forms.Click(main, "buttonEnv_Click");
+                Assert.Equal("FormEnv", shown);
+            }
+        }
+
+        [Fact]
         public void TasksNamesAreUnique()
         {
             Tasks tasks = new Tasks();

@@ -1720,8 +1720,8 @@ namespace SQLServerTaskCon
         }
 
         /// <summary>
-        /// Returns false only for a missing connection or an empty name. When DIR reports that the
-        /// file or directory is not found, it throws instead of returning false.
+        /// Returns false for a missing connection, an empty name, or when DIR reports that the file
+        /// is not found.
         /// </summary>
         private bool IsExits(string _RemoteFile)
         {
@@ -1760,7 +1760,7 @@ namespace SQLServerTaskCon
 
                 if (_result.IndexOf("ファイルが見つかりません") != -1)
                 {
-                    throw new Exception("ファイルが見つかりません。:" + _RemoteFile);
+                    return false;
                 }
 
                 if (_result.IndexOf("指定されたファイルが見つかりません。") != -1)

@@ -1098,8 +1098,7 @@ namespace SQLServerTaskCon{
 					if((!DoCopy && reg.GetRegistry("DeleteRemoteDivide") == "1") || (DoCopy && reg.GetRegistry("DeleteRemoteDivideCopyFrom") == "1")){
 						for(int i = 0;i < FileCount;i++){
 							_filename = RemoteFileNameBody + "." + string.Format("{0:000}",i+1);
-							// IsExits() throws, rather than returning false, when DIR reports the
-							// file missing.
+							// IsExits() returns false when DIR reports the file missing.
 							if(IsExits(_filename)){
 								if(!DeleteFile(_filename)){
 									throw new Exception("サーバ側のファイルの削除に失敗しました。:" + _filename);
@@ -1562,9 +1561,9 @@ namespace SQLServerTaskCon{
 				}
 				reader.Close();
 
-				// A missing file or path ends the run with an exception instead of a false return.
+				// A missing file returns false, so that the caller can report what is missing.
 				if(tempretVal.IndexOf("ファイルが見つかりません") != -1){
-					throw new Exception("ファイルが見つかりません。:" + _RemoteFile);
+					return false;
 				}
 
 				if(tempretVal.IndexOf("指定されたファイルが見つかりません。") != -1){

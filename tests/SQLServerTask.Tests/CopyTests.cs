@@ -72,13 +72,14 @@ namespace SQLServerTask.Tests
         [Fact]
         public void SameServerTakesEasyCopyOnlyWhenTheRegistrySaysSo()
         {
-            Programs.SetRegistry(flags: "0", useEasyCopy: "1");
+            Programs.SetRegistry(flags: "1", useEasyCopy: "1");
             byte[] data = S.Fill("SQL1", "db1", 40000);
             string local = Programs.NewDir();
             Programs.Run("SQLSVCP.exe", Args("SQL1", "db1", "SQL1", local, "/DBNamesToPattern:3 /DBNamesTo:easy"));
             Assert.Equal(data, DataFile("SQL1", "easy"));
-            // DBEasyCopy はサーバーの中でバックアップとリストアをするので、ローカルには何も来ない
+            // DBEasyCopy はサーバーの中でバックアップとリストアをするので、ローカルには何も来ない。.bak は DeleteRemoteBak のとおり消える
             Assert.Empty(Directory.GetFiles(local));
+            Assert.False(File.Exists(S.Disk("SQL1", @"C:\work\db1.bak")));
             Programs.SetRegistry(flags: "0", useEasyCopy: "0");
             Programs.Run("SQLSVCP.exe", Args("SQL1", "db1", "SQL1", local, "/DBNamesToPattern:3 /DBNamesTo:full"));
             Assert.Equal(data, DataFile("SQL1", "full"));

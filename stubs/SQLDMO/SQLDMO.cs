@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
 
 namespace SQLDMO
@@ -52,20 +53,13 @@ namespace SQLDMO
 
         public void Connect(object serverName, object login, object password)
         {
-            SqlConnectionStringBuilder csb = new SqlConnectionStringBuilder();
-            csb.DataSource = (string)serverName ?? "";
-            csb.InitialCatalog = "master";
-            if (LoginSecure)
-            {
-                csb.IntegratedSecurity = true;
-            }
-            else
-            {
-                csb.UserID = (string)login ?? "";
-                csb.Password = (string)password ?? "";
-            }
-            _conn = new SqlConnection(csb.ConnectionString);
-            _conn.Open();
+            // 接続は SMO スタブの ServerConnection と同じ
+            ServerConnection conn = new ServerConnection((string)serverName);
+            conn.LoginSecure = LoginSecure;
+            conn.Login = (string)login;
+            conn.Password = (string)password;
+            conn.Connect();
+            _conn = conn.SqlConnectionObject;
             Configuration = new Configuration(_conn);
         }
 

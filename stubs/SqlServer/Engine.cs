@@ -194,8 +194,9 @@ namespace SqlServerStandIn
             }
             else if ((m = M(s, @"SELECT\s+(@\w+)\s*=\s*TEXTPTR\((\w+)\)\s+FROM\s+" + Name + @"\s+WHERE\s+\[?ID\]?\s*=\s*(.+)")).Success)
             {
-                object[] row = FindRow(GetTable(m.Groups[3].Value), Eval(m.Groups[4].Value));
-                Blob b = row == null ? null : (Blob)row[ColumnIndex(GetTable(m.Groups[3].Value), m.Groups[2].Value)];
+                Table t = GetTable(m.Groups[3].Value);
+                object[] row = FindRow(t, Eval(m.Groups[4].Value));
+                Blob b = row == null ? null : (Blob)row[ColumnIndex(t, m.Groups[2].Value)];
                 byte[] ptr = new byte[16];
                 if (b != null) BitConverter.GetBytes(b.Serial).CopyTo(ptr, 0);
                 SetVar(m.Groups[1].Value, b == null ? null : ptr);

@@ -18,6 +18,12 @@ namespace SQLServerTask.Tests
     {
         private readonly ServerFixture S;
 
+        // README の起動と同じく、bin/fonts.conf のフォント（6x12）で画面を作る
+        static FormTests()
+        {
+            Environment.SetEnvironmentVariable("FONTCONFIG_FILE", Path.Combine(Programs.Bin, "fonts.conf"));
+        }
+
         public FormTests(ServerFixture s)
         {
             S = s;
@@ -281,6 +287,19 @@ namespace SQLServerTask.Tests
                 d.Answer = f => { shown = f.GetType().Name; f.Close(); };
                 Forms.Click(main, "buttonEnv_Click");
                 Assert.Equal("FormEnv", shown);
+            }
+        }
+
+        [Fact]
+        public void DialogsShowAllTheirButtons()
+        {
+            foreach (Form f in new Form[] { Open(""), new FormEnv(), new FormMonths() })
+            {
+                f.Show();
+                Application.DoEvents();
+                foreach (Button b in f.Controls.OfType<Button>())
+                    Assert.True(b.Bottom <= f.ClientSize.Height && b.Right <= f.ClientSize.Width, f.Name + "." + b.Name + " " + b.Bounds + " " + f.ClientSize);
+                f.Close();
             }
         }
 

@@ -956,6 +956,10 @@ namespace SQLServerTaskCon{
 						case 2022:
 							//Bulk Insert TSQLの組み立て
 							commandText = string.Format("INSERT INTO {0} SELECT [bck].* FROM OPENROWSET(BULK '{1}',SINGLE_BLOB) bck",TempTableName,QuoteLiteral(RemoteFileNameBak));
+							// FileStreamを使用する場合、作業用データベースの表には ID（ROWGUIDCOL）の列もある
+							if(Method == 2){
+								commandText = string.Format("INSERT INTO {0}(ID,bck) SELECT NEWID() AS [ID], CAST(BulkColumn AS VARBINARY(MAX)) FROM OPENROWSET(BULK N'{1}',SINGLE_BLOB) AS [bck]",TempTableName,QuoteLiteral(RemoteFileNameBak));
+							}
 							Command.CommandText = commandText; 
 							Command.ExecuteNonQuery();
 							break;
@@ -1028,7 +1032,7 @@ namespace SQLServerTaskCon{
 				}
 
 				//FileStream Access Levelを元に戻す。
-				if(FileStream){
+				if(FileStream || Method == 2){
 					if(!RestoreFileStreamAccessLevel()){
 						throw new Exception("FileStream Access Levelも元に戻すことができませんでした。");
 					}

@@ -168,6 +168,9 @@ namespace SqlServerStandIn
                     if (f.Type == 'S') { if (Directory.Exists(local)) Directory.Delete(local, true); }
                     else File.Delete(local);
                 }
+                // そのデータベースの表（db.dbo.x）も消える
+                foreach (string t in _inst.Tables.Keys.Where(k => k.StartsWith(Ident(m.Groups[1].Value) + ".", StringComparison.OrdinalIgnoreCase)).ToList())
+                    _inst.DropTable(t);
                 _inst.Databases.Remove(Ident(m.Groups[1].Value));
                 _inst.SaveCatalog();
                 Done(0, false);
@@ -181,8 +184,14 @@ namespace SqlServerStandIn
             else if (M(s, @"CHECKPOINT").Success) Done(0, false);
             else if ((m = M(s, @"BACKUP\s+DATABASE\s+" + Name + @"\s+TO\s+DISK\s*=\s*" + Lit + @"(\s+WITH\s+.*)?")).Success)
                 Backup(Ident(m.Groups[1].Value), Unquote(m.Groups[2].Value));
-            else if ((m = M(s, @"INSERT\s+INTO\s+" + Name + @"\s*(?:\(([^)]*)\))?\s*SELECT\s+.*?\s+FROM\s+OPENROWSET\(\s*BULK\s+" + Lit + @"\s*,\s*SINGLE_BLOB\s*\)(?:\s+AS)?\s+\[?\w+\]?")).Success)
-                InsertFromFile(GetTable(m.Groups[1].Value), Unquote(m.Groups[3].Value), -1);
+            else if ((m = M(s, @"INSERT\s+INTO\s+" + Name + @"\s*(?:\(([^)]*)\))?\s*SELECT\s+(.*?)\s+FROM\s+OPENROWSET\(\s*BULK\s+" + Lit + @"\s*,\s*SINGLE_BLOB\s*\)(?:\s+AS)?\s+\[?\w+\]?")).Success)
+            {
+                Table t = GetTable(m.Groups[1].Value);
+                // 列の並びがなければ、SELECT の列（SINGLE_BLOB の * は BulkColumn の一列）が表の列と同じ数でなければならない
+                if (!m.Groups[2].Success && SplitTop(m.Groups[3].Value).Count != t.Columns.Length)
+                    throw new SqlError(213, 16, "Column name or number of supplied values does not match table definition.");
+                InsertFromFile(t, Unquote(m.Groups[4].Value), -1);
+            }
             else if ((m = M(s, @"BULK\s+INSERT\s+" + Name + @"\s+FROM\s+" + Lit + @"\s+WITH\s*\(\s*FORMATFILE\s*=\s*" + Lit + @"\s*\)")).Success)
                 BulkInsert(GetTable(m.Groups[1].Value), Unquote(m.Groups[2].Value), Unquote(m.Groups[3].Value));
             else if ((m = M(s, @"INSERT\s+INTO\s+" + Name + @"\s*\(([^)]*)\)\s*values\s*\((.*)\)")).Success)

@@ -81,6 +81,21 @@ namespace SQLServerTask.Tests
         }
 
         [Fact]
+        public void FileStreamMethodBacksUpASmallDatabaseThroughTheWorkDatabase()
+        {
+            byte[] data = S.Fill("SQL1", "db2", 70000);
+            string local = Programs.NewDir();
+            Assert.Equal("データベース：db2のバックアップを実行します。\nデータベース：db2のバックアップが終了しました。\n",
+                Programs.Run("SQLSVBK.exe", Args("SQL1", "db2", local, "/Method:2")));
+            byte[] bak = File.ReadAllBytes(Directory.GetFiles(local).Single());
+            Assert.Equal(data, bak.Skip(bak.Length - 8192 - data.Length).Take(data.Length).ToArray());
+            // DeleteWorkingDataBase=1: 作業用データベース（TempBackupN）は残らない
+            Assert.DoesNotContain(S["SQL1"].Databases.Keys, k => k.StartsWith("TempBackup"));
+            // 2 にした FileStream Access Level は元（0）に戻る
+            Assert.Equal(0, Convert.ToInt32(S.Scalar("SQL1", "SELECT value FROM sys.configurations WHERE name = 'filestream access level'")));
+        }
+
+        [Fact]
         public void CheckDirPassesOnlyForAnExistingFolder()
         {
             SQLBackUp b = new SQLBackUp(S.Server("SQL1"), "sa", ServerFixture.Password, "master", 0);

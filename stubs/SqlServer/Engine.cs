@@ -161,6 +161,7 @@ namespace SqlServerStandIn
             else if ((m = M(s, @"CREATE\s+DATABASE\s+" + Name + @"(?:\s+ON\s+(.*))?")).Success) CreateDatabase(Ident(m.Groups[1].Value), m.Groups[2].Value);
             else if ((m = M(s, @"DROP\s+DATABASE\s+" + Name)).Success)
             {
+                string db = Ident(m.Groups[1].Value);
                 List<DbFile> files = GetDatabase(m.Groups[1].Value);
                 foreach (DbFile f in files)
                 {
@@ -169,9 +170,9 @@ namespace SqlServerStandIn
                     else File.Delete(local);
                 }
                 // そのデータベースの表（db.dbo.x）も消える
-                foreach (string t in _inst.Tables.Keys.Where(k => k.StartsWith(Ident(m.Groups[1].Value) + ".", StringComparison.OrdinalIgnoreCase)).ToList())
+                foreach (string t in _inst.Tables.Keys.Where(k => k.StartsWith(db + ".", StringComparison.OrdinalIgnoreCase)).ToList())
                     _inst.DropTable(t);
-                _inst.Databases.Remove(Ident(m.Groups[1].Value));
+                _inst.Databases.Remove(db);
                 _inst.SaveCatalog();
                 Done(0, false);
             }

@@ -529,11 +529,12 @@ namespace SqlServerStandIn
                 Result(new[] { new Column("", ColType.BigInt) }, rows.Select(r => new object[] { r[c] is Blob ? (object)((Blob)r[c]).Length : null }).ToList());
                 return;
             }
+            // FILESTREAM の共有はこの機械で演じる: PathName() は値のファイルのこの機械のパス
             if ((m = Regex.Match(list.Trim(), @"^\[?(\w+)\]?\.PathName\(\)\s*,\s*GET_FILESTREAM_TRANSACTION_CONTEXT\(\)$", Opt)).Success)
             {
                 int c = ColumnIndex(t, m.Groups[1].Value);
                 Result(new[] { new Column("", ColType.NVarChar), new Column("", ColType.VarBinMax) },
-                    rows.Select(r => new object[] { "\\\\" + _inst.ServerName + "\\" + _inst.Name + "\\v1\\" + t.Name + "\\bck\\" + ((Blob)r[c]).Serial, new byte[16] }).ToList());
+                    rows.Select(r => new object[] { ((Blob)r[c]).Path, new byte[16] }).ToList());
                 return;
             }
             int[] idx = list.Trim() == "*" ? Enumerable.Range(0, t.Columns.Length).ToArray() : list.Split(',').Select(n => ColumnIndex(t, n.Trim())).ToArray();

@@ -206,10 +206,11 @@ namespace SQLSVBK
                 DBName = new string[] { "" };
 
                 // Splitting the whole command line on "/" also yields the executable path as the
-                // first item. Any value that contains "/" is cut at that point.
+                // first item. Only a "/" at the start or after a space begins an option, so a value
+                // may contain "/".
                 CL = System.Environment.CommandLine;
                 CL = CL.Trim();
-                ClL = CL.Split("/".ToCharArray());
+                ClL = System.Text.RegularExpressions.Regex.Split(CL, @"(?:^|\s)/");
                 foreach (string item in ClL)
                 {
                     _param = item;

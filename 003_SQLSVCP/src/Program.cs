@@ -350,7 +350,8 @@ namespace SQLSVCP
                 // starts a new segment. A segment whose key matches no case below, such as the
                 // program path, is ignored.
                 _Param = _Param.Trim();
-                string[] Params = _Param.Split('/');
+                // Only a "/" at the start or after a space begins an option, so a value may contain "/".
+                string[] Params = System.Text.RegularExpressions.Regex.Split(_Param, @"(?:^|\s)/");
                 foreach (string p in Params)
                 {
                     // SepParam splits at the first colon only, so "RemoteDirFrom:D:\work" gives
@@ -572,12 +573,15 @@ namespace SQLSVCP
                         break;
                 }
 
-                if (this.RemoteDirTo == "") { if (MessageFrom != "") { MessageFrom += "・コピー先サーバの作業フォルダ"; } else { MessageFrom = "コピー先サーバの作業フォルダ"; } ans = false; }
+                if (this.RemoteDirTo == "") { if (MessageTo != "") { MessageTo += "・コピー先サーバの作業フォルダ"; } else { MessageTo = "コピー先サーバの作業フォルダ"; } ans = false; }
                 if (this.LocalDirCopy == "") { if (MessageFrom != "") { MessageFrom += "・ローカルの作業フォルダ"; } else { MessageFrom = "ローカルの作業フォルダ"; } ans = false; }
                 
                 if (ans == false)
                 {
-                    if (MessageFrom != "") { Message = "コピー元：" + MessageFrom; }
+                    if (MessageFrom != "")
+                    {
+                        if (Message == "") { Message = "コピー元：" + MessageFrom; } else { Message += "　コピー元：" + MessageFrom; }
+                    }
                     if (MessageTo != "")
                     {
                         if (Message == "") { Message = "コピー先：" + MessageTo; } else { Message += "　コピー先：" + MessageTo; }

@@ -389,10 +389,13 @@ namespace SQLServerTaskCon
         /// </summary>
         public bool DoCopy()
         {
+            // 途中で失敗しても、この呼び出しで有効にした xp_cmdshell を finally で元に戻す
+            bool restoreFrom = false;
+            bool restoreTo = false;
             try
             {
-                // GetVersion replaces _conn each time. After the second call, _conn is left open
-                // to the target's master database.
+                // GetVersion closes and replaces _conn each time. After the second call, _conn is
+                // left open to the target's master database.
                 VersionFrom = GetVersion(AuthFrom, ServerFrom, UserNameFrom, PasswordFrom, DBNameFrom);
                 VersionTo = GetVersion(AuthTo, ServerTo, UserNameTo, PasswordTo,"master");
 
@@ -403,7 +406,7 @@ namespace SQLServerTaskCon
                     case 0:
                         throw new Exception("SQL Serverのバージョンを調べることができませんでした。");
                     // For 7 and 2000 the shell setting is left untouched. Only 2005 and later go
-                    // through SMO to switch it on.
+                    // through SMO to switch it on, each server by its own version.
                     case 7:
                         break;
                     case 2000:
@@ -424,27 +427,33 @@ namespace SQLServerTaskCon
                             return false;
                         }
                         EnableXp_cmdshellFrom = bl;
-                        // bl is reused for the target. The source value has already been copied to
-                        // EnableXp_cmdshellFrom on the line above, so it is not lost.
-                        if (GetXP_CMDSHELL_SMO(AuthTo, ServerTo, UserNameTo, PasswordTo, ref bl) == false)
-                        {
-                            return false;
-                        }
-                        EnableXp_cmdshellTo = bl;
+                        restoreFrom = !bl;
                         break;
 
                     default:
                         throw new Exception("対応していないSQL Serverのバージョンです。");
                 }
-                // A false result returns early, so the shell state on both servers is restored
-                // only on the success path.
+                // コピー先は、コピー先の版で決める
+                if (VersionTo >= 2005)
+                {
+                    // bl is reused for the target. The source value has already been copied to
+                    // EnableXp_cmdshellFrom above, so it is not lost.
+                    if (GetXP_CMDSHELL_SMO(AuthTo, ServerTo, UserNameTo, PasswordTo, ref bl) == false)
+                    {
+                        return false;
+                    }
+                    EnableXp_cmdshellTo = bl;
+                    restoreTo = !bl;
+                }
+                // A false result or an exception returns early. The shell is then restored in
+                // finally.
                 if (DoCopyExecute() == false)
                 {
                     return false;
                 }
 
-                // Keyed on the target version but restores both servers. The source's setting is
-                // restored here too.
+                // Keyed on the target version but restores both servers, each only where this call
+                // switched it on. A source left on here is restored in finally.
                 switch (VersionTo)
                 {
                     case 0:
@@ -461,17 +470,18 @@ namespace SQLServerTaskCon
                     case 2017:
                     case 2019:
                     case 2022:
-                        // False means the shell was off before the copy, so it is switched back
-                        // off now.
-                        if (EnableXp_cmdshellFrom == false)
+                        // The shell was off before the copy, so it is switched back off now.
+                        if (restoreFrom)
                         {
+                            restoreFrom = false;
                             if (RestoreXP_CMDSHELL_SMO(AuthFrom, ServerFrom, UserNameFrom, PasswordFrom) == false)
                             {
                                 return false;
                             }
                         }
-                        if (EnableXp_cmdshellTo == false)
+                        if (restoreTo)
                         {
+                            restoreTo = false;
                             if (RestoreXP_CMDSHELL_SMO(AuthTo, ServerTo, UserNameTo, PasswordTo) == false)
                             {
                                 return false;
@@ -487,6 +497,17 @@ namespace SQLServerTaskCon
             catch
             {
                 throw;
+            }
+            finally
+            {
+                if (restoreFrom)
+                {
+                    RestoreXP_CMDSHELL_SMO(AuthFrom, ServerFrom, UserNameFrom, PasswordFrom);
+                }
+                if (restoreTo)
+                {
+                    RestoreXP_CMDSHELL_SMO(AuthTo, ServerTo, UserNameTo, PasswordTo);
+                }
             }
         }
 
@@ -538,6 +559,11 @@ namespace SQLServerTaskCon
                 // 結合バッチ
                 RemoteJointFileName = RemoteDirTo + @"joint.exe";
                 
+                // GetVersion で開いたコピー先の接続を閉じてから作り直す
+                if (_conn != null)
+                {
+                    _conn.Close();
+                }
                 // コネクションオブジェクト
                 if (AuthTo == 0)
                 {
@@ -848,6 +874,7 @@ namespace SQLServerTaskCon
         // ImageデータをSQLに保存
         public void StoreData(string _fileName, byte[] pointer, SqlConnection _connection)
         {
+            FileStream _FileStream = null;
             try
             {
                 // 更新ごとのデータサイズ(指定は、8040の倍数にすると効率が良い)
@@ -869,7 +896,7 @@ namespace SQLServerTaskCon
                 inOffset.Value = 0;
 
                 // 指定されたボリュームファイルを読み取り専用でオープンする
-                FileStream _FileStream = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
+                _FileStream = new FileStream(_fileName, FileMode.Open, FileAccess.Read);
                 // バイナリストリームを使用する
                 BinaryReader _FileReader = new BinaryReader(_FileStream);
 
@@ -899,6 +926,11 @@ namespace SQLServerTaskCon
             }
             catch
             {
+                // 途中で失敗しても、ファイルを閉じる
+                if (_FileStream != null)
+                {
+                    _FileStream.Close();
+                }
                 throw;
             }
         }
@@ -975,45 +1007,45 @@ namespace SQLServerTaskCon
                     // for 2000, 9.0 for 2005, and so on up to 16.0 for 2022. A version outside
                     // these cases leaves CommandText empty.
                     case 7:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 7.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 7.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2000:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 8.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 8.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2005:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 9.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 9.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2008:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 10.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 10.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2012:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 11.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 11.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2014:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 12.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 12.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2016:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 13.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 13.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2017:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 14.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 14.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2019:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 15.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 15.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                     case 2022:
-                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 16.0 > " + EscapeSql(_filename) + "'";
+                        cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 16.0 > """ + EscapeSql(_filename) + "\"'";
                         break;
                 }
                 cmd.ExecuteNonQuery();
 
                 // Number of fields in the host file: one.
-                cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 1 >> " + EscapeSql(_filename) + "'";
+                cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 1 >> """ + EscapeSql(_filename) + "\"'";
                 cmd.ExecuteNonQuery();
                 // Field 1 is SQLIMAGE with prefix length 0, length _filesize and an empty
                 // terminator, mapped to server column 1, "bck", with no collation. For a
                 // 1048576-byte file the line reads "1  SQLIMAGE  0  1048576  "" 1 bck """.
-                cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 1  SQLIMAGE  0  " + _filesize.ToString() + "  \"\" 1 bck \"\" >> " + EscapeSql(_filename) + "'";
+                cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'ECHO 1  SQLIMAGE  0  " + _filesize.ToString() + "  \"\" 1 bck \"\" >> \"" + EscapeSql(_filename) + "\"'";
                 cmd.ExecuteNonQuery();
 
                 return true;
@@ -1114,7 +1146,8 @@ namespace SQLServerTaskCon
                                                     + "BCP \"SELECT [bck] FROM " + TempTableName + " WHERE [ID] = "
                                                     + _id + "\" queryout \""
                                                     + EscapeSql(_filename)
-                                                    + "\" -f \"" + EscapeSql(_FMTfilename) + "\"";
+                                                    + "\" -f \"" + EscapeSql(_FMTfilename) + "\""
+                                                    + " -S \"" + EscapeSql(ServerTo) + "\"";
                 //SQL認証
                 switch (AuthTo)
                 { 
@@ -1189,9 +1222,9 @@ namespace SQLServerTaskCon
         // 取り込んだ移転先データベースのファイルからリストアする
         public string DoRestoreStep1(int _version,string _dbnameTo, string _bakupfile, string _DataDir, string _LogDir)
         {
+            SqlConnection _connDBTo = new SqlConnection();
             try
             {
-                SqlConnection _connDBTo = new SqlConnection();
 
                 // コネクションオブジェクト
                 if (AuthTo == 0)
@@ -1276,6 +1309,12 @@ namespace SQLServerTaskCon
                         _strSQL = _strSQL + "_Log.ldf'";
                         j = j + 1;
                     }
+                    // Other files (FILESTREAM "S", full-text "F") go to the data folder under the
+                    // database name and their logical name.
+                    if (_list[2].ToString() != "D" && _list[2].ToString() != "L")
+                    {
+                        _strSQL = _strSQL + EscapeSql(_DataDir) + EscapeSql(_dbnameTo) + "_" + EscapeSql(_list[0].ToString()) + "'";
+                    }
 
                 }
                 // REPLACE overwrites an existing database of this name. STATS = 10 reports
@@ -1292,6 +1331,8 @@ namespace SQLServerTaskCon
             }
             catch
             {
+                // 失敗しても接続を閉じる
+                _connDBTo.Dispose();
                 throw;
             }
         }
@@ -1301,9 +1342,9 @@ namespace SQLServerTaskCon
         {
             // Runs the statement built in step 1 on a fresh connection to master. Using master
             // means the session does not hold the database being replaced.
+            SqlConnection _connDBTo = new SqlConnection();
             try
             {
-                SqlConnection _connDBTo = new SqlConnection();
 
                 // コネクションオブジェクト
                 if (AuthTo == 0)
@@ -1336,6 +1377,8 @@ namespace SQLServerTaskCon
             }
             catch
             {
+                // 失敗しても接続を閉じる
+                _connDBTo.Dispose();
                 throw;
             }
         }
@@ -1389,7 +1432,7 @@ namespace SQLServerTaskCon
 
                 cmd.CommandText = "DECLARE @result nvarchar;" 
                                   + "EXEC @result = master.dbo.xp_cmdshell '" 
-                                  + "DIR " + EscapeSql(_filename) + "';" + "PRINT @result;";
+                                  + "DIR \"" + EscapeSql(_filename) + "\"';" + "PRINT @result;";
 
                 // バックアップファイルが存在するか
                 SqlDataReader _list = cmd.ExecuteReader();
@@ -1402,7 +1445,7 @@ namespace SQLServerTaskCon
 
                 if (_result.IndexOf("1 個のファイル") != -1)
                 {
-                    cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'DEL /Q " + EscapeSql(_filename) + "'";
+                    cmd.CommandText = @"EXEC master.dbo.xp_cmdshell 'DEL /Q """ + EscapeSql(_filename) + "\"'";
                     cmd.ExecuteNonQuery();
                 }
                 return true;
@@ -1417,6 +1460,11 @@ namespace SQLServerTaskCon
         {
             try
             {
+                // 前の接続を閉じてから置き換える
+                if (_conn != null)
+                {
+                    _conn.Close();
+                }
                 switch (_auth)
                 {
                     case 0:
@@ -1622,10 +1670,10 @@ namespace SQLServerTaskCon
                 cmd.CommandTimeout = TimeOut;
 
                 cmd.CommandText = "DECLARE @result nvarchar;"
-                                  + "EXEC @result = master.dbo.xp_cmdshell '"
-                                  + EscapeSql(RemoteJointFileName) + " "
-                                  + EscapeSql(Source) + " "
-                                  + EscapeSql(Destination) + ".bak';" + "PRINT @result;";
+                                  + "EXEC @result = master.dbo.xp_cmdshell '\"\""
+                                  + EscapeSql(RemoteJointFileName) + "\" \""
+                                  + EscapeSql(Source) + "\" \""
+                                  + EscapeSql(Destination) + ".bak\"\"';" + "PRINT @result;";
                 cmd.ExecuteNonQuery();
 
                 // 分解したファイルの合計サイズを保存
@@ -1686,7 +1734,7 @@ namespace SQLServerTaskCon
 
                 cmd.CommandText = "DECLARE @result nvarchar;" 
                                   + "EXEC @result = master.dbo.xp_cmdshell '" 
-                                  + "DIR " + EscapeSql(_filename) 
+                                  + "DIR \"" + EscapeSql(_filename) + "\"" 
                                   + "';" + "PRINT @result;";
 
                 // バックアップファイルが存在するか
@@ -1746,7 +1794,7 @@ namespace SQLServerTaskCon
 
                 cmd.CommandText = "DECLARE @result nvarchar;"
                                     + "EXEC @result = master.dbo.xp_cmdshell '"
-                                    + "DIR " + EscapeSql(_RemoteFile)
+                                    + "DIR \"" + EscapeSql(_RemoteFile) + "\""
                                     + "';" + "PRINT @result;";
 
                 // ファイルが存在するか
@@ -1933,6 +1981,7 @@ namespace SQLServerTaskCon
                         _b = true;
                     }
                 }
+                smo.ConnectionContext.Disconnect();
                 return true;
             }
             catch
@@ -2074,6 +2123,7 @@ namespace SQLServerTaskCon
                         smo.Configuration.Alter();
                     }
                 }
+                smo.ConnectionContext.Disconnect();
                 return true;
             }
             catch

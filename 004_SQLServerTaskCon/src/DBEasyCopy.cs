@@ -385,12 +385,17 @@ namespace SQLServerTaskCon
                         sql += "_Log.ldf'";
                         LogCount += 1;
                     }
+                    if (res[2].ToString() != "D" && res[2].ToString() != "L")
+                    {
+                        // そのほかのファイル（FILESTREAM など）はデータの場所に、データベース名と論理名で
+                        sql += EscapeLiteral(_DataDir) + EscapeLiteral(_dbnameTo) + "_" + EscapeLiteral(res[0].ToString()) + "'";
+                    }
                 }
                 sql += ", NOUNLOAD, REPLACE, STATS = 10";
                 res.Close();
 
-                // 情報メッセージを受け取るように設定
-                _conn.FireInfoMessageEventOnUserErrors = true;
+                // エラーは情報メッセージにせず、例外として受け取る
+                _conn.FireInfoMessageEventOnUserErrors = false;
 
                 // リストアを実行する
                 comm.CommandText = sql;
@@ -492,6 +497,11 @@ namespace SQLServerTaskCon
         {
             try
             {
+                // 前の接続を閉じてから置き換える
+                if (_conn != null)
+                {
+                    _conn.Close();
+                }
                 switch (_auth)
                 {
                     case 0:

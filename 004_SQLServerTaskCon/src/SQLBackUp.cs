@@ -541,6 +541,8 @@ namespace SQLServerTaskCon{
 		 *  　2GBを超えるファイルの取り込み方法
 		 ******************************/
 		public bool DoBackup(string _remoteDir,string _localDir,int _save,int _method){
+			// 途中で失敗しても、この実行で有効にした xp_cmdshell を finally で元に戻す
+			bool restoreXp = false;
 			try{
 				if(_conn == null){
 					return false;
@@ -635,15 +637,17 @@ namespace SQLServerTaskCon{
 					case 2019:
 					case 2022:
 						// GetXP_CMDSHELL_SMO() records in EnableXp_cmdshell whether xp_cmdshell
-						// was already on. It is switched off again below only when it was off
-						// before this run.
+						// was already on. It is switched off again only when it was off before
+						// this run: below, or in finally when the backup fails.
 						if(!GetXP_CMDSHELL_SMO()){
 							return false;
 						}
+						restoreXp = !EnableXp_cmdshell;
 						if(!DoBackup()){
 							return false;
 						}
 						if(!EnableXp_cmdshell){
+							restoreXp = false;
 							if(!RestoreXP_CMDSHELL_SMO()){
 								return false;
 							}
@@ -654,6 +658,10 @@ namespace SQLServerTaskCon{
 				}
 			}catch{
 				throw;
+			}finally{
+				if(restoreXp){
+					RestoreXP_CMDSHELL_SMO();
+				}
 			}
 		}
 
@@ -664,6 +672,8 @@ namespace SQLServerTaskCon{
 		 *ローカルに取得します。											   
 		 ******************************/
 		private bool DoBackup(){
+			// 途中で失敗しても、上げた FileStream Access Level を finally で元に戻す
+			bool restoreLevel = false;
 			try{
 				if(_conn == null){
 					return false;
@@ -732,7 +742,7 @@ namespace SQLServerTaskCon{
 						Command.ExecuteNonQuery();
 
 						//一時テーブルを作成する。
-						commandText = string.Format("CREATE TABLE {0} ([bck] IMAGE)",TempTableName);
+						commandText = string.Format("CREATE TABLE {0} ([bck] IMAGE, [ID] INT IDENTITY(1,1))",TempTableName);
 						Command.CommandText = commandText;
 						Command.ExecuteNonQuery();
 						break;
@@ -743,7 +753,7 @@ namespace SQLServerTaskCon{
 						Command.ExecuteNonQuery();
 
 					//一時テーブルを作成する。
-						commandText = string.Format("CREATE TABLE {0} ([bck] VARBINARY(MAX))",TempTableName);
+						commandText = string.Format("CREATE TABLE {0} ([bck] VARBINARY(MAX), [ID] INT IDENTITY(1,1))",TempTableName);
 						Command.CommandText = commandText;
 						Command.ExecuteNonQuery();
 
@@ -766,7 +776,7 @@ namespace SQLServerTaskCon{
 								
 								
 								//一時テーブルを作成する。
-								commandText = string.Format("CREATE TABLE {0} ([bck] VARBINARY(MAX))",TempTableName);
+								commandText = string.Format("CREATE TABLE {0} ([bck] VARBINARY(MAX), [ID] INT IDENTITY(1,1))",TempTableName);
 								Command.CommandText = commandText;
 								Command.ExecuteNonQuery();
 								break;
@@ -778,6 +788,7 @@ namespace SQLServerTaskCon{
 								if(!EnabletFileStreamAccessLevel()){
 									throw new Exception("FileStream Access Levelを修正できませんでした。");
 								}
+								restoreLevel = true;
 
 								// The FILESTREAM file group's FILENAME is a folder, not a file.
 								// Because RemoteDir always ends in "\", '{0}{1}' forms paths such
@@ -968,7 +979,9 @@ namespace SQLServerTaskCon{
 
 
 				if(!FileStream){
-					commandText = string.Format("SELECT [bck] FROM {0}",TempTableName);
+					// ORDER BY [ID] reads the rows in the order they were loaded, so split parts
+					// come back in number order.
+					commandText = string.Format("SELECT [bck] FROM {0} ORDER BY [ID]",TempTableName);
 					Command.CommandText = commandText;
 					// SequentialAccess streams the value instead of loading it whole into memory.
 					// GetBytes must then read at increasing offsets, which GetDataToFile() does.
@@ -1020,6 +1033,8 @@ namespace SQLServerTaskCon{
 								}
 							}
 						}catch{
+							reader.Close();
+							transaction.Rollback();
 							throw;
 						}
 						reader.Close();
@@ -1033,6 +1048,7 @@ namespace SQLServerTaskCon{
 
 				//FileStream Access Levelを元に戻す。
 				if(FileStream || Method == 2){
+					restoreLevel = false;
 					if(!RestoreFileStreamAccessLevel()){
 						throw new Exception("FileStream Access Levelも元に戻すことができませんでした。");
 					}
@@ -1124,6 +1140,10 @@ namespace SQLServerTaskCon{
 				return true;
 			}catch{
 				throw;
+			}finally{
+				if(restoreLevel){
+					RestoreFileStreamAccessLevel();
+				}
 			}
 		}
 
@@ -1137,6 +1157,7 @@ namespace SQLServerTaskCon{
 		***************
 		******************************/
 		private bool GetDataToFile(SqlDataReader reader,string _filename){
+			FileStream fs = null;
 			try{
 				// 8,388,608 bytes is 8 MiB per read.
 				int buffer_size = 8388608;
@@ -1145,7 +1166,7 @@ namespace SQLServerTaskCon{
 				Byte[] buffer = new Byte[buffer_size];
 
 				//ファイルストリームを作成 バイナリライター作成
-				FileStream fs = new System.IO.FileStream(_filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+				fs = new System.IO.FileStream(_filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
 				BinaryWriter myWriter = new BinaryWriter(fs);
 
 				//読み込みサイズがバッファサイズ未満になったら終了
@@ -1168,6 +1189,9 @@ namespace SQLServerTaskCon{
 
 				return true;
 			}catch{
+				if(fs != null){
+					fs.Close();
+				}
 				throw;
 			}
 		}
@@ -1180,6 +1204,7 @@ namespace SQLServerTaskCon{
 		***************
 		******************************/
 		private bool GetDataToFileFromFileStream(SqlDataReader reader,string _filename){
+			FileStream fs = null;
 			try{
 				// Column 0 is the logical path from PathName() and column 1 is the transaction
 				// context. Both come from the query in DoBackup().
@@ -1187,15 +1212,16 @@ namespace SQLServerTaskCon{
 				byte[] TransactionContext = reader.GetSqlBytes(1).Buffer;
 				Stream data = new SqlFileStream(TransactionFilePath,TransactionContext,FileAccess.Read,FileOptions.SequentialScan,0);
 
-				FileStream fs = new System.IO.FileStream(_filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+				fs = new System.IO.FileStream(_filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
 				BinaryWriter myWriter = new BinaryWriter(fs);
 
 				int buffer_size = 8388608;
 				Byte[] buffer = new Byte[buffer_size];
 
+				// Read may return fewer bytes than asked before the end; only 0 means the end.
 				int len = data.Read(buffer,0,buffer_size);
-				while(len == buffer_size){
-					myWriter.Write(buffer); 
+				while(len > 0){
+					myWriter.Write(buffer,0,len); 
 					myWriter.Flush(); 
 					len = data.Read(buffer,0,buffer_size);
 				}
@@ -1208,6 +1234,9 @@ namespace SQLServerTaskCon{
 
 				return true;
 			}catch{
+				if(fs != null){
+					fs.Close();
+				}
 				throw;
 			}
 		}
@@ -1233,7 +1262,7 @@ namespace SQLServerTaskCon{
 				Command.CommandTimeout = TimeOut;
 				// The size is read from DIR output run by xp_cmdshell on the server, so the file
 				// must be visible to the SQL Server service.
-				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR " + QuoteLiteral(_filename) + "';PRINT @result;";
+				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR \"" + QuoteLiteral(_filename) + "\"';PRINT @result;";
 				SqlDataReader reader = Command.ExecuteReader();
 				while(reader.Read()){
 					if(reader[0] != System.DBNull.Value){
@@ -1285,7 +1314,7 @@ namespace SQLServerTaskCon{
 				SqlCommand Command = new SqlCommand();
 				Command.Connection = _conn;
 				Command.CommandTimeout = TimeOut;
-				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR " + QuoteLiteral(_filename) + "';PRINT @result;";
+				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR \"" + QuoteLiteral(_filename) + "\"';PRINT @result;";
 				SqlDataReader reader = Command.ExecuteReader();
 				while(reader.Read()){
 					if(reader[0] != System.DBNull.Value)retVal += reader[0].ToString() + "\r\n";
@@ -1296,7 +1325,7 @@ namespace SQLServerTaskCon{
 				// missing, nothing is deleted and true is still returned.
 				if(retVal.IndexOf("1 個のファイル") != -1){
 					// /Q suppresses the confirmation prompt, which xp_cmdshell could not answer.
-					Command.CommandText = "EXEC master.dbo.xp_cmdshell 'DEL /Q " + QuoteLiteral(_filename) + "'";
+					Command.CommandText = "EXEC master.dbo.xp_cmdshell 'DEL /Q \"" + QuoteLiteral(_filename) + "\"'";
 					Command.ExecuteNonQuery();
 				}
 				return true;
@@ -1326,11 +1355,11 @@ namespace SQLServerTaskCon{
 					return false;
 				}
 
-				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO 7.0 > " + QuoteLiteral(_filename) + "'";
+				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO 7.0 > \"" + QuoteLiteral(_filename) + "\"'";
 				Command.ExecuteNonQuery();
-				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO 1 >> " + QuoteLiteral(_filename) + "'";
+				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO 1 >> \"" + QuoteLiteral(_filename) + "\"'";
 				Command.ExecuteNonQuery();
-				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO 1  SQLIMAGE  0  " + _filesize.ToString() + "  \"\" 1 bck \"\" >> " + QuoteLiteral(_filename) + "'";
+				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO 1  SQLIMAGE  0  " + _filesize.ToString() + "  \"\" 1 bck \"\" >> \"" + QuoteLiteral(_filename) + "\"'";
 				Command.ExecuteNonQuery();
 
 				return true;
@@ -1351,6 +1380,8 @@ namespace SQLServerTaskCon{
 			// Checks that RemoteDir exists, that SQL Server can write a file there, and that it
 			// can write a backup there. It does this by creating and then deleting test.txt and
 			// master.bak.
+			// 途中で失敗しても、この確認で有効にした xp_cmdshell を finally で元に戻す
+			bool restoreXp = false;
 			try{
 				if(_conn == null){
 					return false;
@@ -1360,6 +1391,10 @@ namespace SQLServerTaskCon{
 				//ディレクトリ名の存在チェック
 				if(_RemoteDir == ""){
 					return false;
+				}
+				// master.bak もフォルダの中に作るため、末尾を「\」にそろえる
+				if(_RemoteDir.Substring(_RemoteDir.Length - 1, 1) != @"\"){
+					_RemoteDir = _RemoteDir + @"\";
 				}
 				//SQLServerのバージョンを取得
 				int ver = 0;
@@ -1384,6 +1419,7 @@ namespace SQLServerTaskCon{
 						if(!GetXP_CMDSHELL_SMO()){
 							return false;
 						}
+						restoreXp = !EnableXp_cmdshell;
 						break;
 					default:
 						return false;
@@ -1402,7 +1438,7 @@ namespace SQLServerTaskCon{
 				SqlCommand Command = new SqlCommand();
 				Command.Connection = _conn;
 				Command.CommandTimeout = TimeOut;
-				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO test > " + QuoteLiteral(_RemoteFile) + "'";
+				Command.CommandText = "EXEC master.dbo.xp_cmdshell 'ECHO test > \"" + QuoteLiteral(_RemoteFile) + "\"'";
 				Command.ExecuteNonQuery();
 				if(!DeleteFile(_RemoteFile)){
 					return false;
@@ -1441,7 +1477,8 @@ namespace SQLServerTaskCon{
 					Command.CommandText = commandText;
 					Command.ExecuteNonQuery();
 				}catch(SqlException e){
-					if(e.ErrorCode == -2146232060){
+					// 3201: バックアップ先を開けない（フォルダはあるので、書き込めない）
+					if(e.Number == 3201){
 						throw new Exception("指定したフォルダに書き込み権限がありません。");
 					}
 					throw;
@@ -1468,6 +1505,7 @@ namespace SQLServerTaskCon{
 					case 2019:
 					case 2022:
 						if(!EnableXp_cmdshell){
+							restoreXp = false;
 							if(!RestoreXP_CMDSHELL_SMO()){
 								return false;
 							}
@@ -1479,6 +1517,10 @@ namespace SQLServerTaskCon{
 				return true;
 			}catch{
 				throw;
+			}finally{
+				if(restoreXp){
+					RestoreXP_CMDSHELL_SMO();
+				}
 			}
 		}
 
@@ -1513,7 +1555,7 @@ namespace SQLServerTaskCon{
 				SqlCommand Command = new SqlCommand();
 				Command.Connection = _conn;
 				Command.CommandTimeout = TimeOut;
-				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR " + QuoteLiteral(_parentFolder) + "';PRINT @result;";
+				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR \"" + QuoteLiteral(_parentFolder) + "\"';PRINT @result;";
 				SqlDataReader reader = Command.ExecuteReader();
 				while(reader.Read()){
 					if(reader[0] != System.DBNull.Value)tempretVal += reader[0].ToString() + "\r\n";
@@ -1558,7 +1600,7 @@ namespace SQLServerTaskCon{
 				SqlCommand Command = new SqlCommand();
 				Command.Connection = _conn;
 				Command.CommandTimeout = TimeOut;
-				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR " + QuoteLiteral(_RemoteFile) + "';PRINT @result;";
+				Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell 'DIR \"" + QuoteLiteral(_RemoteFile) + "\"';PRINT @result;";
 				SqlDataReader reader = Command.ExecuteReader();
 				while(reader.Read()){
 					if(reader[0] != System.DBNull.Value)tempretVal += reader[0].ToString() + "\r\n";
@@ -1606,11 +1648,12 @@ namespace SQLServerTaskCon{
 				Command.Connection = _conn;
 				Command.CommandTimeout = TimeOut;
 
-				// divide.exe gets the size argument only when it differs from 2,000,000,000.
+				// divide.exe gets the size argument only when it differs from 2,000,000,000. The
+				// whole command is quoted once more because cmd /c drops its first and last quote.
 				if(_DivideSize == 2000000000){
-					Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell '" + QuoteLiteral(RemoteDivideFileName) + " " + QuoteLiteral(Source) + " " + QuoteLiteral(Destination) + "';PRINT @result;";
+					Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell '\"\"" + QuoteLiteral(RemoteDivideFileName) + "\" \"" + QuoteLiteral(Source) + "\" \"" + QuoteLiteral(Destination) + "\"\"';PRINT @result;";
 				}else{
-					Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell '" + QuoteLiteral(RemoteDivideFileName) + " " + QuoteLiteral(Source) + " " + QuoteLiteral(Destination) + " " + _DivideSize + "';PRINT @result;";
+					Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell '\"\"" + QuoteLiteral(RemoteDivideFileName) + "\" \"" + QuoteLiteral(Source) + "\" \"" + QuoteLiteral(Destination) + "\" " + _DivideSize + "\"';PRINT @result;";
 				}
 				Command.ExecuteNonQuery();
 
@@ -1882,6 +1925,7 @@ namespace SQLServerTaskCon{
 						EnableXp_cmdshell = true;
 					}
 				}
+				oSrv.ConnectionContext.Disconnect();
 
 				return true;
 			}catch{
@@ -1928,6 +1972,7 @@ namespace SQLServerTaskCon{
 						oSrv.Configuration.Alter();
 					}
 				}
+				oSrv.ConnectionContext.Disconnect();
 
 				return true;
 			}catch{
@@ -2150,10 +2195,10 @@ namespace SQLServerTaskCon{
 				string[] files = Directory.GetFiles(_LocalDir);
 				foreach(string filename in files){
 					string strfilename = Path.GetFileName(filename);
-					// retStr[0] must be the database name and retStr[1] the yyyyMMdd part of names
-					// built in DoBackup().
-					string[] retStr = strfilename.Split('-');
-					if(retStr[0] == _DBName){
+					// Names built in DoBackup() are DBName-yyyyMMdd-HHmmss. The database name may
+					// itself hold '-', so the rest after it is split: retStr[1] is the yyyyMMdd part.
+					if(strfilename.StartsWith(_DBName + "-", StringComparison.Ordinal)){
+						string[] retStr = strfilename.Substring(_DBName.Length).Split('-');
 						// This accepts eight digits starting with "20", with a month digit of 0 or
 						// 1 and a day digit of 0 to 3, at the end of the segment.
 						if(Regex.IsMatch(retStr[1],"[2][0][0-9][0-9][01][0-9][0-3][0-9]$")){

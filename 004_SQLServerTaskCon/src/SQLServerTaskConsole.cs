@@ -599,11 +599,11 @@ namespace SQLServerTaskCon
                 AuthTo = 0;
 
                 _Param = _Param.Trim();
-                // Options are split on '/', so no value can contain a '/'. The text before the
-                // first '/' gives an empty token, which SepParam maps to {"",""} and no case
-                // matches. Example: "/Method:3 /ServerFrom:db1" gives "", "Method:3 " and
-                // "ServerFrom:db1".
-                string[] TmpParam=_Param.Split("/".ToCharArray());
+                // Options are split on a '/' at the start or after a space, so a value may contain
+                // '/'. The text before the first '/' gives an empty token, which SepParam maps to
+                // {"",""} and no case matches. Example: "/Method:3 /ServerFrom:db1" gives "",
+                // "Method:3" and "ServerFrom:db1".
+                string[] TmpParam=System.Text.RegularExpressions.Regex.Split(_Param, @"(?:^|\s)/");
                 foreach (string TmpStr in TmpParam)
                 {
 
@@ -687,7 +687,8 @@ namespace SQLServerTaskCon
                             if (TmpSepStr[1] != "")
                             {
                                 Int32 Tmp;
-                                if (Int32.TryParse(TmpSepStr[1], out Tmp))
+                                // 0 と 1 のほかは、数でない値と同じく 0
+                                if (Int32.TryParse(TmpSepStr[1], out Tmp) && (Tmp == 0 || Tmp == 1))
                                 {
                                     Auth = Tmp;
                                 }
@@ -819,15 +820,10 @@ namespace SQLServerTaskCon
                 }
 
             }
-            catch (System.Exception e)
+            catch
             {
-                if (!System.Diagnostics.EventLog.SourceExists(src, cpt))
-                {
-                    System.Diagnostics.EventSourceCreationData MySrcData = new System.Diagnostics.EventSourceCreationData(src, log);
-                    System.Diagnostics.EventLog.CreateEventSource(MySrcData);
-                }
-                System.Diagnostics.EventLog MyLog = new System.Diagnostics.EventLog(log, cpt, src);
-                MyLog.WriteEntry("SQLServerTaskCon.exe 0001:" + e.Message, System.Diagnostics.EventLogEntryType.Information);
+                // Execute logs the message and runs nothing with the settings left half-read.
+                throw;
             }
         }
 
@@ -1195,13 +1191,13 @@ namespace SQLServerTaskCon
 
                 if (RemoteDirTo == "")
                 {
-                    if (ErrorMsgFrom != "")
+                    if (ErrorMsgTo != "")
                     {
-                        ErrorMsgFrom = ErrorMsgFrom + "・コピー先サーバの作業フォルダ";
+                        ErrorMsgTo = ErrorMsgTo + "・コピー先サーバの作業フォルダ";
                     }
                     else
                     {
-                        ErrorMsgFrom = "コピー先サーバの作業フォルダ";
+                        ErrorMsgTo = "コピー先サーバの作業フォルダ";
                     }
                     Ret = false;
                 }
@@ -1229,7 +1225,14 @@ namespace SQLServerTaskCon
                     System.Diagnostics.EventLog MyLog = new System.Diagnostics.EventLog(log, cpt, src);
                     if (ErrorMsgFrom !="")
                     {
-                        ErrorMsg = "コピー元：" + ErrorMsgFrom;
+                        if (ErrorMsg == "")
+                        {
+                            ErrorMsg = "コピー元：" + ErrorMsgFrom;
+                        }
+                        else
+                        {
+                            ErrorMsg = ErrorMsg + "　コピー元：" + ErrorMsgFrom;
+                        }
                     }
                     if (ErrorMsgTo != "")
                     {

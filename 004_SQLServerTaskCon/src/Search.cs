@@ -57,14 +57,14 @@ namespace SQLServerTaskCon
                 {
                     foreach (DataRow r in l2.Rows)
                     {
-                        // IndexOf compares names exactly, so the same server spelt in different
-                        // case is added twice.
-                        i = systems.IndexOf(r["Name"].ToString());
+                        // Server names are compared without regard to case, so the same server
+                        // spelt in different case is added once.
+                        i = Array.FindIndex(systems.ToArray(), s => string.Equals((string)s, r["Name"].ToString(), StringComparison.OrdinalIgnoreCase));
                         if (i == -1)
                             systems.Add(r["Name"].ToString());
                     }
                 }
-                else
+                else if (systems.Count == 0)
                     return null;
 
                 return systems;
@@ -96,6 +96,9 @@ namespace SQLServerTaskCon
                     conn.LoginSecure = true;
 
                 Server srvcMgr = new Microsoft.SqlServer.Management.Smo.Server(conn);
+                // 実際に接続して確かめる（失敗すれば ConnectionFailureException）
+                srvcMgr.ConnectionContext.Connect();
+                srvcMgr.ConnectionContext.Disconnect();
 
                 return true;
             }

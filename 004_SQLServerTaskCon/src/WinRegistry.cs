@@ -76,8 +76,14 @@ namespace SQLServerTaskCon
             {
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey(rKeyName);
                 if (rk == null) return null;
-                rValue = (string)rk.GetValue(rGetValueName);
-                rk.Close();
+                try
+                {
+                    rValue = (string)rk.GetValue(rGetValueName);
+                }
+                finally
+                {
+                    rk.Close();
+                }
                 return rValue;
             }
             catch
@@ -124,6 +130,8 @@ namespace SQLServerTaskCon
             try
             {
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey(KeyName, true);
+                // キーがまだなければ、値もない
+                if (rk == null) return false;
                 object objTemp = rk.GetValue(rGetValueName, RegistryValueKind.ExpandString);
                 rk.Close();
                 Type t1 = objTemp.GetType();
@@ -131,7 +139,7 @@ namespace SQLServerTaskCon
                 {
                     // 違うタイプになっているので作り直す
                     RegistryKey rk1 = Registry.LocalMachine.OpenSubKey(KeyName, true);
-                    rk1.DeleteSubKey(rGetValueName, false);
+                    rk1.DeleteValue(rGetValueName, false);
                     rk1.Close();
                     string[] astrList = new string[] { };
                     RegistryKey rk2 = Registry.LocalMachine.CreateSubKey(KeyName);
@@ -160,7 +168,7 @@ namespace SQLServerTaskCon
             try
             {
                 RegistryKey rk = Registry.LocalMachine.OpenSubKey(KeyName, true);
-                rk.DeleteSubKey(rGetValueName);
+                rk.DeleteValue(rGetValueName);
                 rk.Close();
                 return true;
             }

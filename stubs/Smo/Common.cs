@@ -62,5 +62,14 @@ namespace Microsoft.SqlServer.Management.Common
             }
             SqlConnectionObject = conn;
         }
+
+        public void Disconnect()
+        {
+            if (SqlConnectionObject != null)
+            {
+                SqlConnectionObject.Dispose();
+                SqlConnectionObject = null;
+            }
+        }
     }
 }

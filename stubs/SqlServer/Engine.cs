@@ -188,8 +188,8 @@ namespace SqlServerStandIn
             else if ((m = M(s, @"INSERT\s+INTO\s+" + Name + @"\s*(?:\(([^)]*)\))?\s*SELECT\s+(.*?)\s+FROM\s+OPENROWSET\(\s*BULK\s+" + Lit + @"\s*,\s*SINGLE_BLOB\s*\)(?:\s+AS)?\s+\[?\w+\]?")).Success)
             {
                 Table t = GetTable(m.Groups[1].Value);
-                // 列の並びがなければ、SELECT の列（SINGLE_BLOB の * は BulkColumn の一列）が表の列と同じ数でなければならない
-                if (!m.Groups[2].Success && SplitTop(m.Groups[3].Value).Count != t.Columns.Length)
+                // 列の並びがなければ、SELECT の列（SINGLE_BLOB の * は BulkColumn の一列）が表の IDENTITY 以外の列と同じ数でなければならない
+                if (!m.Groups[2].Success && SplitTop(m.Groups[3].Value).Count != t.Columns.Count(c => !c.Identity))
                     throw new SqlError(213, 16, "Column name or number of supplied values does not match table definition.");
                 InsertFromFile(t, Unquote(m.Groups[4].Value), -1);
             }
@@ -246,8 +246,8 @@ namespace SqlServerStandIn
             }
             else if ((m = M(s, @"RESTORE\s+DATABASE\s+" + Name + @"\s+FROM\s+DISK\s*=\s*" + Lit + @"(?:\s+WITH\s+(.*))?")).Success)
                 Restore(Ident(m.Groups[1].Value), Unquote(m.Groups[2].Value), m.Groups[3].Value);
-            else if ((m = M(s, @"SELECT\s+(.+?)\s+FROM\s+" + Name + @"(?:\s+WHERE\s+\[?ID\]?\s*=\s*(.+))?")).Success)
-                SelectFromTable(GetTable(m.Groups[2].Value), m.Groups[1].Value, m.Groups[3].Success ? m.Groups[3].Value : null);
+            else if ((m = M(s, @"SELECT\s+(.+?)\s+FROM\s+" + Name + @"(?:\s+WHERE\s+\[?ID\]?\s*=\s*(.+?))?(?:\s+ORDER\s+BY\s+(\[?\w+\]?))?")).Success)
+                SelectFromTable(GetTable(m.Groups[2].Value), m.Groups[1].Value, m.Groups[3].Success ? m.Groups[3].Value : null, m.Groups[4].Success ? m.Groups[4].Value : null);
             else
                 throw new SqlError(102, 15, "Incorrect syntax near '" + (s.Length > 30 ? s.Substring(0, 30) : s) + "'.");
         }
@@ -334,10 +334,21 @@ namespace SqlServerStandIn
 
         private void Restore(string db, string disk, string with)
         {
+            // WITH の後ろは「,」で区切ったオプションだけ（閉じていない文字列などは構文の誤り）
+            if (!Regex.IsMatch(with ?? "", @"^\s*((FILE\s*=\s*\d+|MOVE\s+" + Lit + @"\s+TO\s+" + Lit + @"|NOUNLOAD|REPLACE|STATS\s*=\s*\d+)\s*(,\s*|$))*$", Opt))
+                throw new SqlError(102, 15, "Incorrect syntax near '" + with + "'.");
             Dictionary<string, string> moves = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (Match mv in Regex.Matches(with ?? "", @"MOVE\s+" + Lit + @"\s+TO\s+" + Lit, Opt))
                 moves[Unquote(mv.Groups[1].Value)] = Unquote(mv.Groups[2].Value);
             bool replace = Regex.IsMatch(with ?? "", @"\bREPLACE\b", Opt);
+            // 置き換えるデータベースを使っているセッションがあれば、排他で開けない
+            Session user = _inst.Sessions.FirstOrDefault(x => string.Equals(x.Database, db, StringComparison.OrdinalIgnoreCase));
+            if (user != null)
+            {
+                _w.Error(user == _session ? new SqlError(3102, 16, "RESTORE cannot process database '" + db + "' because it is in use by this session. It is recommended that the master database be used when performing this operation.")
+                    : new SqlError(3101, 16, "Exclusive access could not be obtained because the database is in use."), _inst.ServerName);
+                throw new SqlError(3013, 16, "RESTORE DATABASE is terminating abnormally.");
+            }
             if (_inst.Databases.ContainsKey(db) && !replace)
             {
                 _w.Error(new SqlError(3159, 16, "The tail of the log for the database \"" + db + "\" has not been backed up."), _inst.ServerName);
@@ -519,9 +530,14 @@ namespace SqlServerStandIn
             Done(0, false);
         }
 
-        private void SelectFromTable(Table t, string list, string where)
+        private void SelectFromTable(Table t, string list, string where, string orderBy)
         {
             IEnumerable<object[]> rows = where == null ? t.Rows : new[] { FindRow(t, Eval(where)) }.Where(r => r != null);
+            if (orderBy != null)
+            {
+                int o = ColumnIndex(t, orderBy);
+                rows = rows.OrderBy(r => r[o]).ToList();
+            }
             Match m;
             if ((m = Regex.Match(list.Trim(), @"^DATALENGTH\(\[?(\w+)\]?\)$", Opt)).Success)
             {
@@ -571,13 +587,14 @@ namespace SqlServerStandIn
             using (FileStream fs = new FileStream(local, FileMode.Create, FileAccess.Write))
             {
                 BinaryWriter w = new BinaryWriter(fs, Encoding.UTF8);
+                // FILESTREAM のフォルダ（S）は名前だけを持ち、中身は持たない
                 List<DbFile> data = files.Where(f => f.Type != 'S').ToList();
                 w.Write(Encoding.ASCII.GetBytes("SSTBAK01"));
-                w.Write(data.Count);
-                foreach (DbFile f in data)
+                w.Write(files.Count);
+                foreach (DbFile f in files)
                 {
                     w.Write(f.Logical); w.Write((byte)f.Type); w.Write(f.Physical);
-                    w.Write(new FileInfo(inst.MapPath(f.Physical)).Length);
+                    w.Write(f.Type == 'S' ? 0 : new FileInfo(inst.MapPath(f.Physical)).Length);
                 }
                 w.Flush();
                 foreach (DbFile f in data)
@@ -609,6 +626,7 @@ namespace SqlServerStandIn
             long total = 0;
             foreach (DbFileSize f in Files)
             {
+                if (f.Type == 'S') { Directory.CreateDirectory(inst.MapPath(f.Physical)); continue; }
                 using (FileStream dst = new FileStream(inst.MapPath(f.Physical), FileMode.Create, FileAccess.Write))
                 {
                     long left = f.Size;

@@ -61,6 +61,7 @@ namespace SqlServerStandIn
         public readonly Dictionary<string, Config> Configs = new Dictionary<string, Config>(StringComparer.OrdinalIgnoreCase);
         public readonly Dictionary<string, Table> Tables = new Dictionary<string, Table>(StringComparer.OrdinalIgnoreCase);
         public readonly Dictionary<long, Blob> Blobs = new Dictionary<long, Blob>();
+        public readonly List<Session> Sessions = new List<Session>();
         private long _nextBlob = 1;
         private TcpListener _listener;
 
@@ -114,6 +115,7 @@ namespace SqlServerStandIn
         {
             lock (Lock)
             {
+                Sessions.Remove(s);
                 foreach (string name in s.OwnedTables)
                     if (Tables.ContainsKey(name)) DropTable(name);
             }
@@ -185,6 +187,7 @@ namespace SqlServerStandIn
                 catch (Exception) { return; }
                 client.NoDelay = true;
                 Session s = new Session(this, client);
+                lock (Lock) Sessions.Add(s);
                 new Thread(s.Run) { IsBackground = true }.Start();
             }
         }

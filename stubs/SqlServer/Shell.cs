@@ -23,6 +23,12 @@ namespace SqlServerStandIn
         public int Run(string command, List<string> output)
         {
             command = command.Trim();
+            // cmd /c: 先頭が「"」で引用符が二つだけでなければ、最初と最後の「"」を外す
+            if (command.StartsWith("\"") && command.Count(c => c == '"') != 2)
+            {
+                int last = command.LastIndexOf('"');
+                command = command.Substring(1, last - 1) + command.Substring(last + 1);
+            }
             Match m;
             if ((m = Regex.Match(command, @"^ECHO\s(.*?)(>>?)\s*(.+)$", RegexOptions.IgnoreCase)).Success)
                 return Echo(m.Groups[1].Value, m.Groups[2].Value == ">>", Unquote(m.Groups[3].Value.Trim()), output);

@@ -115,6 +115,11 @@ namespace SQLServerTask.Tests
             Assert.StartsWith("データベース：db1のバックアップを実行します。\nLogin failed for user 'sa'.", output);
             output = Programs.Run("SQLSVBK.exe", Args("SQL1", "nodb", local));
             Assert.Contains("Cannot open database \"nodb\" requested by the login.", output);
+            // 失敗しても、有効にした xp_cmdshell は元（無効）に戻る
+            S.Configure("SQL1", 0, 0);
+            output = Programs.Run("SQLSVBK.exe", Args("SQL1", "db1", local).Replace(@"C:\backup", @"C:\nofolder"));
+            Assert.Contains(@"Cannot open backup device 'C:\nofolder\db1.bak'.", output);
+            Assert.Equal(0, S.XpCmdShell("SQL1"));
             Programs.SetRegistry(timeOut: "2");
             output = Programs.Run("SQLSVBK.exe", Args("SQL1", "db1", local).Replace(S.Server("SQL1"), "127.0.0.1,1"));
             Assert.StartsWith("データベース：db1のバックアップを実行します。\n", output);

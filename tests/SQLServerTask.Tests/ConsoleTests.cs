@@ -57,11 +57,22 @@ namespace SQLServerTask.Tests
         public void SqlsvcpPrintsUsageAndMissingSettings()
         {
             Assert.StartsWith("オプション\n/ServerFrom:コピー元サーバ名", Programs.Run("SQLSVCP.exe", ""));
-            Assert.Equal("コピー元：コピー元サーバの作業フォルダ・コピー先サーバの作業フォルダ・ローカルの作業フォルダが設定されていません。\n",
+            Assert.Equal("コピー元：コピー元サーバの作業フォルダ・ローカルの作業フォルダ　コピー先：コピー先サーバの作業フォルダが設定されていません。\n",
                 Programs.Run("SQLSVCP.exe", "/ServerFrom:a /UserNameFrom:u /PasswordFrom:p /DBNamesFrom:x /ServerTo:b /UserNameTo:u /PasswordTo:p"));
             string enc = new CryptoValue().EncryptString("p", "CRYPTO_KEY_PLACEHOLDER");
             Assert.Equal("コピー先：データベースが設定されていません。\n",
                 Programs.Run("SQLSVCP.exe", "/ServerFrom:a /UserNameFrom:u /CryptoPasswordFrom:" + enc + " /DBNamesFrom:x /RemoteDirFrom:r /ServerTo:b /UserNameTo:u /CryptoPasswordTo:" + enc + " /DBNamesToPattern:4 /RemoteDirTo:r /LocalDirCopy:l"));
+        }
+
+        [Fact]
+        public void WinRegistryDeletesAValueAndReadsNoListWithoutTheKey()
+        {
+            WinRegistry reg = new WinRegistry();
+            reg.SetRegistry("TestValue", "1");
+            Assert.True(reg.DeleteRegistry("TestValue"));
+            Assert.Null(reg.GetRegistry("TestValue"));
+            // まだ作られていないキーの一覧は null
+            Assert.Null(new WinRegistry { KeyName = @"Software\\SQLServerTaskTest" + Guid.NewGuid().ToString("N") + @"\\" }.GetRegistryEx("List"));
         }
 
         [Fact]

@@ -84,6 +84,9 @@ namespace SQLServerTask.Tests
                 FormSet f = Open("");
                 Assert.Equal("SQLServerTask", Forms.Get<TextBox>(f, "textBoxTaskName").Text);
                 FillBackup(f, ServerFixture.Password, local);
+                // 空白のあるサーバーのフォルダ
+                Directory.CreateDirectory(S.Disk("SQL1", @"C:\my backup"));
+                Forms.Text(f, "textBoxRemoteDir", @"C:\my backup\");
                 // 1: 1回（新しいタスクの最初のトリガー）, 2: 毎日, 3: 毎週, 4: 毎月（日と月）, 5: 毎月（第何週の曜日）
                 Forms.Click(f, "btnCreateTrigger_Click");
                 Method(f, 1);
@@ -113,8 +116,9 @@ namespace SQLServerTask.Tests
             Assert.Equal(Environment.CurrentDirectory + "\\SQLServerTaskCon.exe", t.ApplicationName);
             Assert.Equal(Environment.CurrentDirectory, t.WorkingDirectory);
             string enc = new CryptoValue().EncryptString(ServerFixture.Password, "CRYPTO_KEY_PLACEHOLDER");
-            Assert.Equal("/Method:0 /Server:" + S.Server("SQL1") + " /UserName:sa /CryptoPassword:" + enc + " /DBNames:db1,db2 /RemoteDir:\"C:\\backup\\\" /LocalDir:\"" +
-                BackupTests.Win(local) + "\\\" /Save:0 /Auth:0", t.Parameters);
+            // フォルダは引用符で囲み、閉じる「"」を消さないよう末尾の「\」を付けない
+            Assert.Equal("/Method:0 /Server:" + S.Server("SQL1") + " /UserName:sa /CryptoPassword:" + enc + " /DBNames:db1,db2 /RemoteDir:\"C:\\my backup\" /LocalDir:\"" +
+                BackupTests.Win(local) + "\" /Save:0 /Auth:0", t.Parameters);
             Assert.Equal(5, t.Triggers.Count);
             Assert.Equal(TriggerType.TASK_TIME_TRIGGER_ONCE, t.Triggers[0].Type);
             Assert.Equal(2, t.Triggers[1].Data.daily.DaysInterval);
@@ -125,7 +129,7 @@ namespace SQLServerTask.Tests
             Assert.Equal(DaysOfTheWeek.Wednesday, t.Triggers[4].Data.monthlyDOW.DaysOfTheWeek);
             // サービスが起こすとおりに、保存された引数で SQLServerTaskCon を走らせる
             string ev = Programs.NewDir();
-            Programs.Run("SQLServerTaskCon.exe", t.Parameters, ev);
+            Programs.Run("SQLServerTaskCon.exe", t.Parameters, ev, asStored: true);
             Assert.Equal(4, Programs.Events(ev).Length);
             Assert.Equal(2, Directory.GetFiles(local, "db?-*.bak").Length);
         }
@@ -133,13 +137,21 @@ namespace SQLServerTask.Tests
         [Fact]
         public void CopyTaskChecksItsInputBeforeStoring()
         {
+            // 空白のあるフォルダ
+            string local = Path.Combine(Programs.NewDir(), "local copy");
+            Directory.CreateDirectory(local);
+            Directory.CreateDirectory(S.Disk("SQL1", @"C:\work dir"));
+            Directory.CreateDirectory(S.Disk("SQL2", @"C:\work dir"));
+            byte[] data = S.Fill("SQL1", "db2", 30000);
             using (Dialogs d = new Dialogs())
             {
                 FormSet f = Open("");
                 Forms.Get<RadioButton>(f, "radioButtonCopy").Checked = true;
                 Forms.Click(f, "buttonSet_Click");
                 Assert.Equal(new[] { "コピー元サーバーを指定してください。" }, d.Messages);
-                FillCopy(f, Programs.NewDir());
+                FillCopy(f, local);
+                Forms.Text(f, "textBoxRemoteDirFrom", @"C:\work dir");
+                Forms.Text(f, "textBoxRemoteDirTo", @"C:\work dir");
                 Forms.Click(f, "buttonApply_Click");
                 Assert.Single(d.Messages);
                 // トリガーをすべて消すと、保存できない
@@ -149,8 +161,14 @@ namespace SQLServerTask.Tests
             }
             Task t = new ScheduledTasks().OpenTask("SQLServerTask");
             Assert.StartsWith("/Method:3 /ServerFrom:" + S.Server("SQL1") + " /UserNameFrom:sa /CryptoPasswordFrom:", t.Parameters);
-            Assert.EndsWith(" /DBNamesToPattern:3 /DBNamesTo:formcopy /RemoteDirTo:C:\\work\\ /AuthTo:0 /LocalDirCopy:" + t.Parameters.Split(new[] { "/LocalDirCopy:" }, StringSplitOptions.None)[1], t.Parameters);
+            Assert.Contains(" /RemoteDirFrom:\"C:\\work dir\" /AuthFrom:0 ", t.Parameters);
+            Assert.EndsWith(" /DBNamesToPattern:3 /DBNamesTo:formcopy /RemoteDirTo:\"C:\\work dir\" /AuthTo:0 /LocalDirCopy:\"" + BackupTests.Win(local) + "\"", t.Parameters);
             Assert.Equal(1, t.Triggers.Count);
+            // サービスが起こすとおりに走らせると、空白のあるフォルダのままコピーする
+            string ev = Programs.NewDir();
+            Programs.Run("SQLServerTaskCon.exe", t.Parameters, ev, asStored: true);
+            Assert.Equal("SQLServerTaskCon.exe 0001:データベース：db2をデータベース：formcopyとしてコピーしました。", Programs.Events(ev).Last());
+            Assert.Equal(data, File.ReadAllBytes(S.Disk("SQL2", S["SQL2"].Databases["formcopy"][0].Physical)));
         }
 
         [Fact]
@@ -189,6 +207,40 @@ namespace SQLServerTask.Tests
         }
 
         [Fact]
+        public void MonthlyAndWeeklyTriggersKeepTheirSettingsWhenOpenedAndApplied()
+        {
+            Task task = new ScheduledTasks().CreateTask("Triggers");
+            task.Parameters = "/Method:0 /Server:srv /UserName:sa /CryptoPassword:" + new CryptoValue().EncryptString("pw", "CRYPTO_KEY_PLACEHOLDER") +
+                " /DBNames:db1 /RemoteDir:\"C:\\backup\" /LocalDir:\"C:\\local\" /Save:0 /Auth:0";
+            task.Triggers.Add(new MonthlyDOWTrigger(5, 30, DaysOfTheWeek.Wednesday, WhichWeek.TASK_SECOND_WEEK));
+            task.Triggers.Add(new WeeklyTrigger(4, 0, DaysOfTheWeek.Monday, 1));
+            task.Triggers.Add(new WeeklyTrigger(4, 0, DaysOfTheWeek.Friday, 2));
+            task.Save();
+            using (Dialogs d = new Dialogs())
+            {
+                FormSet f = Open("Triggers");
+                // 第2週の水曜日 5:30 が画面に出る
+                Assert.Equal(1, Forms.Get<ComboBox>(f, "comboBoxMonthlyInterval01").SelectedIndex);
+                Assert.Equal(2, Forms.Get<ComboBox>(f, "comboBoxMonthlyInterval02").SelectedIndex);
+                Assert.Equal(new TimeSpan(5, 30, 0), Forms.Get<DateTimePicker>(f, "dateTimePickerTime").Value.TimeOfDay);
+                // 月曜の週単位の次に金曜の週単位を選ぶと、月曜のチェックは残らない
+                ComboBox triggers = Forms.Get<ComboBox>(f, "comboBoxTrigger");
+                triggers.SelectedIndex = 1;
+                triggers.SelectedIndex = 2;
+                Assert.False(Forms.Get<CheckBox>(f, "checkBoxMonday").Checked);
+                Assert.True(Forms.Get<CheckBox>(f, "checkBoxFriday").Checked);
+                Forms.Click(f, "buttonApply_Click");
+                Assert.Empty(d.Messages);
+            }
+            Task t = new ScheduledTasks().OpenTask("Triggers");
+            Assert.Equal(WhichWeek.TASK_SECOND_WEEK, t.Triggers[0].Data.monthlyDOW.WhichWeek);
+            Assert.Equal(DaysOfTheWeek.Wednesday, t.Triggers[0].Data.monthlyDOW.DaysOfTheWeek);
+            Assert.Equal(new TimeSpan(5, 30, 0), t.Triggers[0].StartTime);
+            Assert.Equal(DaysOfTheWeek.Friday, t.Triggers[2].Data.weekly.DaysOfTheWeek);
+            Assert.Equal(2, t.Triggers[2].Data.weekly.WeeksInterval);
+        }
+
+        [Fact]
         public void FormEnvShowsAndWritesTheRegistry()
         {
             WinRegistry reg = new WinRegistry();
@@ -220,8 +272,9 @@ namespace SQLServerTask.Tests
             {
                 FormSet f = Open("");
                 FillBackup(f, "wrong", Programs.NewDir());
+                // 一つ目の段階（SMO での接続）で失敗する
                 Forms.Click(f, "buttonConnectTest_Click");
-                Assert.StartsWith("Login failed for user 'sa'.", d.Messages.Last());
+                Assert.StartsWith("Failed to connect to server " + S.Server("SQL1"), d.Messages.Last());
                 Assert.True(Forms.Get<Button>(f, "buttonConnectTest").Enabled);
                 Forms.Click(f, "btnRemoteDir_Click");
                 Assert.Equal("接続テストを実行してください。", d.Messages.Last());
@@ -334,6 +387,10 @@ namespace SQLServerTask.Tests
             new HeapSorter(model, 1, new CellComparer(), SortOrder.Descending).Sort();
             Assert.Equal(keys.OrderByDescending(k => k).ToArray(), model.Rows.Select(r => (int)r.Cells[1].Data).ToArray());
             Assert.Equal("r9", model.Rows[0].Cells[0].Data);
+            // 行のない表は、そのまま
+            TableModel empty = new TableModel();
+            new HeapSorter(empty, 1, new CellComparer(), SortOrder.Ascending).Sort();
+            Assert.Empty(empty.Rows);
         }
     }
 }

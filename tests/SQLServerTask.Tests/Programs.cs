@@ -42,11 +42,14 @@ namespace SQLServerTask.Tests
             return dir;
         }
 
-        /// <summary>bin/ のプログラムを mono で実行し、標準出力を返す。eventDir にイベントログが書かれる。</summary>
-        public static string Run(string exe, string args, string eventDir = null)
+        /// <summary>
+        /// bin/ のプログラムを mono で実行し、標準出力を返す。eventDir にイベントログが書かれる。
+        /// asStored なら、タスクに保存された引数の文字列をそのまま（サービスが起こすとおりに）渡す。
+        /// </summary>
+        public static string Run(string exe, string args, string eventDir = null, bool asStored = false)
         {
             // mono は引数の文字列をシェルのように分けるので、'\' をそのまま渡すには重ねる
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + args.Replace("\\", "\\\\"));
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + (asStored ? args : args.Replace("\\", "\\\\")));
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             psi.RedirectStandardError = true;

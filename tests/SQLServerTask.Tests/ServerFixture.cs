@@ -14,6 +14,8 @@ namespace SQLServerTask.Tests
     public class ServerFixture : IDisposable
     {
         public const string Password = "Passw0rd";
+        /// <summary>「/」を含むパスワード（ログイン op）</summary>
+        public const string SlashPassword = "Pass/w0rd";
         public readonly Host Host;
         public readonly string Dir = Programs.NewDir();
 
@@ -30,7 +32,7 @@ namespace SQLServerTask.Tests
 
         private string Section(string name, string version)
         {
-            return "[" + name + "]\nPort=0\nRoot=" + Path.Combine(Dir, name) + "\nVersion=" + version + "\nLogin=sa:" + Password + "\nDatabase=db1\nDatabase=db2\n";
+            return "[" + name + "]\nPort=0\nRoot=" + Path.Combine(Dir, name) + "\nVersion=" + version + "\nLogin=sa:" + Password + "\nLogin=op:" + SlashPassword + "\nDatabase=db1\nDatabase=db2\n";
         }
 
         public Instance this[string name]
@@ -67,7 +69,7 @@ namespace SQLServerTask.Tests
             }
         }
 
-        /// <summary>構成を決める（失敗した仕事は xp_cmdshell を有効のまま残すので、テストの前に決めておく）</summary>
+        /// <summary>構成を決める（テストの前の状態を決めておく）</summary>
         public void Configure(string name, int showAdvancedOptions, int xpCmdShell)
         {
             Scalar(name, "EXEC sp_configure 'show advanced options', 1;RECONFIGURE;EXEC sp_configure 'xp_cmdshell', " + xpCmdShell +

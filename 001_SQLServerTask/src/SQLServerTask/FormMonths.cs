@@ -387,8 +387,12 @@ namespace SQLServerTask {
             // Installs a CBT hook on this thread only, just before MessageBox.Show, so that the
             // box's own activation reaches HookProc. m_hHook is kept so HookProc can pass it on
             // and remove it.
-            this.m_hHook = WinAPI.SetWindowsHookEx((int)WinAPI.HookType.WH_CBT, new WinAPI.HOOKPROC(HookProc), ownerHandle, threadId);
-            return System.Windows.Forms.MessageBox.Show(this.m_ownerWindow, messageBoxText, caption, button, icon);
+            // The delegate is kept alive until the box closes, since only native code holds it.
+            WinAPI.HOOKPROC hookProc = new WinAPI.HOOKPROC(HookProc);
+            this.m_hHook = WinAPI.SetWindowsHookEx((int)WinAPI.HookType.WH_CBT, hookProc, ownerHandle, threadId);
+            DialogResult result = System.Windows.Forms.MessageBox.Show(this.m_ownerWindow, messageBoxText, caption, button, icon);
+            GC.KeepAlive(hookProc);
+            return result;
         }
         private IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam) {
             // On activation, wParam is the message box's window handle.

@@ -216,8 +216,7 @@ namespace SQLServerTask
 						numericUpDownMonthly.Enabled = false;
 						comboBoxMonthlyInterval01.Enabled = true;
 						comboBoxMonthlyInterval02.Enabled = true;
-						comboBoxMonthlyInterval01.SelectedIndex = 0;
-						comboBoxMonthlyInterval02.SelectedIndex = 0;
+						// The week and day read from the trigger by SetFromTriggerToForm are kept.
 						comboBoxMethod.SelectedIndex = 3;
 						break;
 				}
@@ -315,8 +314,9 @@ namespace SQLServerTask
 					DaysOfTheWeek DOW = (DaysOfTheWeek)Trigger.Data.weekly.DaysOfTheWeek;
 					// For a flags enum, ToString lists the set names separated by commas. A
 					// substring search for each day's name therefore shows whether that day's bit
-					// is set. Boxes are only checked here, never cleared, so ticks from a
-					// previously shown trigger can remain.
+					// is set. The trigger's days are ticked first and the other boxes cleared
+					// after, so no tick from a previously shown trigger remains and no moment
+					// leaves every box clear.
 					if (!(DOW.ToString().IndexOf(DaysOfTheWeek.TASK_SUNDAY.ToString())==-1)) checkBoxSunday.Checked = true;
 					if (!(DOW.ToString().IndexOf(DaysOfTheWeek.TASK_MONDAY.ToString())==-1)) checkBoxMonday.Checked = true;
 					if (!(DOW.ToString().IndexOf(DaysOfTheWeek.TASK_TUESDAY.ToString())==-1)) checkBoxTuesday.Checked = true;
@@ -324,13 +324,21 @@ namespace SQLServerTask
 					if (!(DOW.ToString().IndexOf(DaysOfTheWeek.TASK_THURSDAY.ToString())==-1)) checkBoxThursday.Checked = true;
 					if (!(DOW.ToString().IndexOf(DaysOfTheWeek.TASK_FRIDAY.ToString())==-1)) checkBoxFriday.Checked = true;
 					if (!(DOW.ToString().IndexOf(DaysOfTheWeek.TASK_SATURDAY.ToString())==-1)) checkBoxSaturday.Checked = true;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_SUNDAY.ToString())==-1) checkBoxSunday.Checked = false;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_MONDAY.ToString())==-1) checkBoxMonday.Checked = false;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_TUESDAY.ToString())==-1) checkBoxTuesday.Checked = false;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_WEDNESDAY.ToString())==-1) checkBoxWednesday.Checked = false;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_THURSDAY.ToString())==-1) checkBoxThursday.Checked = false;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_FRIDAY.ToString())==-1) checkBoxFriday.Checked = false;
+					if (DOW.ToString().IndexOf(DaysOfTheWeek.TASK_SATURDAY.ToString())==-1) checkBoxSaturday.Checked = false;
 					// WeeksInterval is narrowed to Int16 before it reaches the numeric control.
 					numericUpDownWeekly.Value = (System.Int16)Trigger.Data.weekly.WeeksInterval;
 					break;
 				case TaskScheduler.TriggerType.TASK_TIME_TRIGGER_MONTHLYDATE:
 					Unit = 3;
 					radioButtonMonthlyDay.Checked = true;
-					this.dateTimePickerDate.Value = Trigger.BeginDate + Trigger.StartTime;
+					// The time goes to the time picker, from which SetFromFormToTrigger saves it.
+					this.dateTimePickerTime.Value = Trigger.BeginDate + Trigger.StartTime;
 					// Days is a bit mask in which bit n stands for day n+1. For example, Days = 16
 					// (bit 4) gives log2 = 4, then 4 + 1 = 5, which is day 5. If several bits are
 					// set, the cast truncates the logarithm, so only the highest day is shown.
@@ -341,7 +349,7 @@ namespace SQLServerTask
 				case TaskScheduler.TriggerType.TASK_TIME_TRIGGER_MONTHLYDOW:
 					Unit = 4;
 					radioButtonMonthlyInterval.Checked = true;
-					this.dateTimePickerDate.Value = Trigger.BeginDate + Trigger.StartTime;
+					this.dateTimePickerTime.Value = Trigger.BeginDate + Trigger.StartTime;
 					TaskScheduler.WhichWeek WW = (TaskScheduler.WhichWeek)Trigger.Data.monthlyDOW.WhichWeek;
 					switch(WW)
 					{
@@ -631,6 +639,7 @@ namespace SQLServerTask
 				int currentlyWidth = 0;
 				// 最大幅をドロップダウンの幅に設定
 				comboBoxTrigger.DropDownWidth = maxWidth + currentlyWidth;
+				g.Dispose();
 				g = null;
 			}
 			catch(Exception ex)
@@ -748,9 +757,9 @@ namespace SQLServerTask
 		private void btnMinutesTo0_Click(object sender, System.EventArgs e)
 		{
 			string strMinutes ="";
-			// Only the last digit of the date picker's minute is used. For example, minute 47
-			// gives 7, and the time picker moves back by 7 minutes.
-			strMinutes = dateTimePickerDate.Value.Minute.ToString();
+			// Only the last digit of the time picker's minute is used. For example, minute 47
+			// gives 7, and the time picker moves back by 7 minutes to 40.
+			strMinutes = dateTimePickerTime.Value.Minute.ToString();
 			if(strMinutes.Length == 2) strMinutes = strMinutes.Substring(1,1);
 			dateTimePickerTime.Value = dateTimePickerTime.Value.AddMinutes(-Convert.ToInt16(strMinutes));
 		}

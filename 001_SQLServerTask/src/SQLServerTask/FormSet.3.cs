@@ -317,10 +317,10 @@ namespace SQLServerTask
 		// 曜日選択を変更した時の動作
 		private void ChangeDayOfTheWeek()
 		{
-			// ChangeDayOfTheWeek returns without touching the trigger when there is no task or no
-			// weekday is checked. A weekly trigger is therefore never built with an empty day
-			// mask.
-			if(this.Task==null){
+			// ChangeDayOfTheWeek returns without touching the trigger when there is no task, a
+			// trigger is being loaded into the form, or no weekday is checked. A weekly trigger
+			// is therefore never built with an empty day mask or half-loaded values.
+			if(this.Task==null || TriggerEnable==false){
 				return;
 			}
 			if(checkBoxMonday.Checked==false

@@ -30,8 +30,9 @@ namespace SQLServerTask{
 					// The stored job arguments are built from fields that the CheckInput helpers
 					// above set. The checks must run first or stale values from an earlier run are
 					// written. RemoteDir and LocalDir are quoted so that paths with spaces stay
-					// one argument.
-					Task.Parameters="/Method:"+Method+" /Server:"+Server+" /UserName:"+UserName+" /CryptoPassword:"+CryptoPassword+" /DBNames:"+DBNames+" /RemoteDir:\""+RemoteDir+"\" /LocalDir:\""+LocalDir+"\" /Save:"+Save+" /Auth:"+Auth;
+					// one argument, and written without their last backslash, which would escape
+					// the closing quote; SQLServerTaskCon adds it back.
+					Task.Parameters="/Method:"+Method+" /Server:"+Server+" /UserName:"+UserName+" /CryptoPassword:"+CryptoPassword+" /DBNames:"+DBNames+" /RemoteDir:\""+RemoteDir.TrimEnd('\\')+"\" /LocalDir:\""+LocalDir.TrimEnd('\\')+"\" /Save:"+Save+" /Auth:"+Auth;
 				}else{
 					if(!CheckInputCopyFromAccount())
 						return false;
@@ -62,8 +63,8 @@ namespace SQLServerTask{
 					cv=new SQLServerTaskCon.CryptoValue();
 					// For a copy, Method is 3, set by both account checks. DBNamesToPattern is
 					// written as the combo index, so the saved value depends on the order of the
-					// combo items.
-					Task.Parameters="/Method:"+Method+" /ServerFrom:"+ServerFrom+" /UserNameFrom:"+UserNameFrom+" /CryptoPasswordFrom:"+CryptoPasswordFrom+" /DBNamesFrom:"+DBNamesFrom+" /RemoteDirFrom:"+RemoteDirFrom+" /AuthFrom:"+AuthFrom+" /ServerTo:"+ServerTo+" /UserNameTo:"+UserNameTo+" /CryptoPasswordTo:"+CryptoPasswordTo+" /DBNamesToPattern:"+comboBoxDBNamesTo.SelectedIndex+" /DBNamesTo:"+DBNamesTo+" /RemoteDirTo:"+RemoteDirTo+" /AuthTo:"+AuthTo+" /LocalDirCopy:"+LocalDirCopy;
+					// combo items. The folders are quoted the same way as for a backup.
+					Task.Parameters="/Method:"+Method+" /ServerFrom:"+ServerFrom+" /UserNameFrom:"+UserNameFrom+" /CryptoPasswordFrom:"+CryptoPasswordFrom+" /DBNamesFrom:"+DBNamesFrom+" /RemoteDirFrom:\""+RemoteDirFrom.TrimEnd('\\')+"\" /AuthFrom:"+AuthFrom+" /ServerTo:"+ServerTo+" /UserNameTo:"+UserNameTo+" /CryptoPasswordTo:"+CryptoPasswordTo+" /DBNamesToPattern:"+comboBoxDBNamesTo.SelectedIndex+" /DBNamesTo:"+DBNamesTo+" /RemoteDirTo:\""+RemoteDirTo.TrimEnd('\\')+"\" /AuthTo:"+AuthTo+" /LocalDirCopy:\""+LocalDirCopy.TrimEnd('\\')+"\"";
 				}
 				return true;
 			}catch(Exception e){
@@ -391,12 +392,16 @@ namespace SQLServerTask{
 				// the test.
 				if(DBName[0]!=""){
 					SQLServerTaskCon.SQLBackUp sqlbu=new SQLServerTaskCon.SQLBackUp(Server,UserName,Password,DBName[0],Auth);
-					if(!sqlbu.CheckDir(RemoteDir))
-						ts=ts+"\n"+RemoteDir;
-					else
-						ok=ok+"\n"+RemoteDir;
-					// The test connection is closed before the result is shown.
-					sqlbu.Exit();
+					try{
+						if(!sqlbu.CheckDir(RemoteDir))
+							ts=ts+"\n"+RemoteDir;
+						else
+							ok=ok+"\n"+RemoteDir;
+					}finally{
+						// The test connection is closed before the result is shown, also when the
+						// check throws.
+						sqlbu.Exit();
+					}
 				}else{
 					MsgBox.Show(this,"データベース名を確認してください。");
 					return;
@@ -473,26 +478,28 @@ namespace SQLServerTask{
 				// only a and b are backed up.
 				for(int i=0;i<DBName.Length;i++){
 					if(DBName[i]!=""){
+						SQLServerTaskCon.SQLBackUp sqlbu=null;
 						try{
-							SQLServerTaskCon.SQLBackUp sqlbu=new SQLServerTaskCon.SQLBackUp(Server,UserName,Password,DBName[i],Auth);
+							sqlbu=new SQLServerTaskCon.SQLBackUp(Server,UserName,Password,DBName[i],Auth);
 							if(!sqlbu.DoBackup(RemoteDir,LocalDir,Save,Method))
 								ts=ts+"\n"+DBName[i];
 							else
 								ok=ok+"\n"+DBName[i];
-							sqlbu.Exit();
 						}catch(Exception ex){
-							// An exception for one database overwrites m with its message and the
-							// loop moves on. The summary built below then replaces m again
-							// whenever any database failed or succeeded, so a caught message shows
-							// only if it came from the last database that threw.
+							// A database that threw is listed as failed. m keeps the message of the
+							// last one that threw, and the summary below is put after it.
+							ts=ts+"\n"+DBName[i];
 							m=ex.Message;
+						}finally{
+							if(sqlbu!=null)
+								sqlbu.Exit();
 						}
 					}
 				}
 				// The failure list is built first and the success list is appended after it. For
 				// "a,b" where only b fails, the message lists b as failed and then a as succeeded.
 				if(ts!="")
-					m="データベース:\n"+ts+"\n\nのバックアップに失敗しました。";
+					m=(m!=""?m+"\n\n":"")+"データベース:\n"+ts+"\n\nのバックアップに失敗しました。";
 				if(ok!=""){
 					if(m!="")
 						m=m+"\nデータベース:\n"+ok+"\n\nのバックアップに成功しました。";
@@ -634,8 +641,9 @@ namespace SQLServerTask{
 				string m="";
 				for(int i=0;i<DBNameFrom.Length;i++){
 					if(DBNameFrom[i]!=""){
+						SQLServerTaskCon.DBCopy dbc=null;
 						try{
-							SQLServerTaskCon.DBCopy dbc=new SQLServerTaskCon.DBCopy();
+							dbc=new SQLServerTaskCon.DBCopy();
 							// DBNameTo is indexed in step with DBNameFrom. It is the array that
 							// GetDBName built in CheckInput from the source names and the chosen
 							// pattern, so it must have at least as many entries as DBNameFrom.
@@ -644,14 +652,18 @@ namespace SQLServerTask{
 								ts=ts+"\n"+DBNameFrom[i];
 							else
 								ok=ok+"\n"+DBNameFrom[i];
-							dbc.Exit();
 						}catch(Exception ex){
+							// 例外の出たデータベースも失敗に数え、その文の後ろにまとめを付ける
+							ts=ts+"\n"+DBNameFrom[i];
 							m=ex.Message;
+						}finally{
+							if(dbc!=null)
+								dbc.Exit();
 						}
 					}
 				}
 				if(ts!="")
-					m="データベース:\n"+ts+"\n\nのコピーに失敗しました。";
+					m=(m!=""?m+"\n\n":"")+"データベース:\n"+ts+"\n\nのコピーに失敗しました。";
 				if(ok!=""){
 					if(m!="")
 						m=m+"\nデータベース:\n"+ok+"\n\nのコピーに成功しました。";

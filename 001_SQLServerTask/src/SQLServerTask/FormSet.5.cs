@@ -265,16 +265,23 @@ namespace SQLServerTask
 				if(DBNameFrom[0] != "")
 				{				
 					SQLBackUp aSQLConnect = new SQLBackUp(ServerFrom,UserNameFrom,PasswordFrom,DBNameFrom[0],AuthFrom);
-					if(aSQLConnect.CheckDir(RemoteDirFrom) == false)
+					try
 					{
-						retErrorDir	= retErrorDir +"\n" + RemoteDirFrom;
+						if(aSQLConnect.CheckDir(RemoteDirFrom) == false)
+						{
+							retErrorDir	= retErrorDir +"\n" + RemoteDirFrom;
+						}
+						else
+						{
+							retOKDir = retOKDir +"\n" + RemoteDirFrom;							
+						}						
 					}
-					else
+					finally
 					{
-						retOKDir = retOKDir +"\n" + RemoteDirFrom;							
-					}						
-					// Exit is skipped if CheckDir throws, because there is no finally block.
-					aSQLConnect.Exit();					
+						// Exit also runs when CheckDir throws.
+						aSQLConnect.Exit();
+					}
+
 				}
 				else
 				{
@@ -368,15 +375,22 @@ namespace SQLServerTask
 				if(CheckInputCopyToAccount()==false) return;	
 				
 				SQLBackUp aSQLConnect = new SQLBackUp(ServerTo,UserNameTo,PasswordTo,"master",AuthTo);
-				if(aSQLConnect.CheckDir(RemoteDirTo) == false)
+				try
 				{
-					retErrorDir	= retErrorDir +"\n" + RemoteDirTo;
+					if(aSQLConnect.CheckDir(RemoteDirTo) == false)
+					{
+						retErrorDir	= retErrorDir +"\n" + RemoteDirTo;
+					}
+					else
+					{
+						retOKDir = retOKDir +"\n" + RemoteDirTo;							
+					}						
 				}
-				else
+				finally
 				{
-					retOKDir = retOKDir +"\n" + RemoteDirTo;							
-				}						
-				aSQLConnect.Exit();			
+					aSQLConnect.Exit();
+				}
+
 				
 				string aMsg = "";
 				if(retErrorDir !="")

@@ -41,7 +41,8 @@ namespace XPTable.Sorting
 				DownHeap(i, n);
 			}
 			
-			do
+			// With fewer than two rows there is nothing to move.
+			while (n > 1)
 			{
 				// Moves the current top, the largest row by Compare, behind the shrinking heap,
 				// giving ascending order by Compare.
@@ -49,7 +50,6 @@ namespace XPTable.Sorting
 				n--;
 				DownHeap(1, n);
 			}
-			while (n > 1);
 		}
 		
 		

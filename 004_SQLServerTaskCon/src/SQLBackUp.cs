@@ -1429,12 +1429,8 @@ namespace SQLServerTaskCon{
 					return false;
 				}
 
-				//テストファイル作成チェック
-				if(_RemoteDir.Substring(_RemoteDir.Length - 1, 1) == @"\"){
-					_RemoteFile = _RemoteDir + "test.txt";
-				}else{
-					_RemoteFile = _RemoteDir + @"\" + "test.txt";
-				}
+				//テストファイル作成チェック（_RemoteDir は上で末尾を「\」にそろえてある）
+				_RemoteFile = _RemoteDir + "test.txt";
 				SqlCommand Command = new SqlCommand();
 				Command.Connection = _conn;
 				Command.CommandTimeout = TimeOut;

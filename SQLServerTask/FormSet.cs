@@ -12,7 +12,7 @@ namespace SQLServerTask
 	{
 		private int _Unit = 0;
 		private string _TaskName = "";
-		private TaskScheduler.MonthsOfTheYear _MOY = ((TaskScheduler.MonthsOfTheYear)(0));
+		private TaskScheduler.MonthsOfTheYear _MOY = 0;
 		private char[] invalidFolderNameChars = Path.GetInvalidPathChars();
 		private char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
 		/// <summary>
@@ -224,7 +224,7 @@ namespace SQLServerTask
 				// Setting Password also refreshes CryptoPassword, whose setter decrypts back into
 				// Password. The pair settles once the encrypted and decrypted forms agree, so both
 				// stay in step whichever one is assigned first.
-				if ((this.CryptoPassword != objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER"))){
+				if (this.CryptoPassword != objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER")){
 					// Only assigned when the stored cipher text differs, which stops the two
 					// setters from calling each other without end.
 					this.CryptoPassword = objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER");
@@ -245,7 +245,7 @@ namespace SQLServerTask
 				SQLServerTaskCon.CryptoValue objCrypto = new SQLServerTaskCon.CryptoValue();
 				// Password is only written back when the decrypted text differs, which ends the
 				// round trip between the two setters.
-				if ((this.Password != objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER"))){
+				if (this.Password != objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER")){
 					this.Password = objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER");
 				}
 			}
@@ -266,27 +266,27 @@ namespace SQLServerTask
 			get {return this._RemoteDir;} 
 			set
 			{
-				if ((value != "")) 
+				if (value != "")
 				{
 					// Removes the quotes that Windows adds around pasted paths that contain
 					// spaces.
-					if ((value.Substring(0, 1) == "\""))
+					if (value.Substring(0, 1) == "\"")
 					{
 						value = value.Substring(1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\""))
+					if (value.Substring(value.Length - 1, 1) == "\"")
 					{
-						value = value.Substring(0, (value.Length - 1));
+						value = value.Substring(0, value.Length - 1);
 					}
 					// The trailing quote check runs first so that a quoted path ending in a
 					// backslash is not given a second one.
-					if ((value.Substring((value.Length - 1), 1) == "\\"))
+					if (value.Substring(value.Length - 1, 1) == "\\")
 					{
 						this._RemoteDir = value;
 					} 
 					else 
 					{
-						this._RemoteDir = (value + "\\");
+						this._RemoteDir = value + "\\";
 					}
 				} 
 				else 
@@ -305,23 +305,23 @@ namespace SQLServerTask
 			get {return this._LocalDir;} 
 			set 
 			{
-				if ((value != "")) 
+				if (value != "")
 				{
-					if ((value.Substring(0, 1) == "\""))
+					if (value.Substring(0, 1) == "\"")
 					{
 						value = value.Substring(1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\""))
+					if (value.Substring(value.Length - 1, 1) == "\"")
 					{
-						value = value.Substring(0, (value.Length - 1));
+						value = value.Substring(0, value.Length - 1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\\"))
+					if (value.Substring(value.Length - 1, 1) == "\\")
 					{
 						this._LocalDir = value;
 					} 
 					else 
 					{
-						this._LocalDir = (value + "\\");
+						this._LocalDir = value + "\\";
 					}
 				} 
 				else 
@@ -350,7 +350,7 @@ namespace SQLServerTask
 			{
 				this._PasswordFrom = value;
 				SQLServerTaskCon.CryptoValue objCrypto = new SQLServerTaskCon.CryptoValue();
-				if ((this.CryptoPasswordFrom != objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER")))
+				if (this.CryptoPasswordFrom != objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER"))
 				{
 					this.CryptoPasswordFrom = objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER");
 				}
@@ -368,7 +368,7 @@ namespace SQLServerTask
 			{
 				this._CryptoPasswordFrom = value;
 				SQLServerTaskCon.CryptoValue objCrypto = new SQLServerTaskCon.CryptoValue();
-				if ((this.PasswordFrom != objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER")))
+				if (this.PasswordFrom != objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER"))
 				{
 					this.PasswordFrom = objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER");
 				}
@@ -387,23 +387,23 @@ namespace SQLServerTask
 			get {return this._RemoteDirFrom;} 
 			set
 			{
-				if ((value != ""))
+				if (value != "")
 				{
-					if ((value.Substring(0, 1) == "\""))
+					if (value.Substring(0, 1) == "\"")
 					{
 						value = value.Substring(1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\""))
+					if (value.Substring(value.Length - 1, 1) == "\"")
 					{
-						value = value.Substring(0, (value.Length - 1));
+						value = value.Substring(0, value.Length - 1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\\"))
+					if (value.Substring(value.Length - 1, 1) == "\\")
 					{
 						this._RemoteDirFrom = value;
 					} 
 					else 
 					{
-						this._RemoteDirFrom = (value + "\\");
+						this._RemoteDirFrom = value + "\\";
 					}
 				} 
 				else 
@@ -428,7 +428,7 @@ namespace SQLServerTask
 			{
 				this._PasswordTo = value;
 				SQLServerTaskCon.CryptoValue objCrypto = new SQLServerTaskCon.CryptoValue();
-				if ((this.CryptoPasswordTo != objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER")))
+				if (this.CryptoPasswordTo != objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER"))
 				{
 					this.CryptoPasswordTo = objCrypto.EncryptString(value, "CRYPTO_KEY_PLACEHOLDER");
 				}
@@ -445,7 +445,7 @@ namespace SQLServerTask
 			{
 				this._CryptoPasswordTo = value;
 				SQLServerTaskCon.CryptoValue objCrypto = new SQLServerTaskCon.CryptoValue();
-				if ((this.PasswordTo != objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER")))
+				if (this.PasswordTo != objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER"))
 				{
 					this.PasswordTo = objCrypto.DecryptString(value, "CRYPTO_KEY_PLACEHOLDER");
 				}
@@ -467,23 +467,23 @@ namespace SQLServerTask
 			get {return this._RemoteDirTo;} 
 			set
 			{
-				if ((value != "")) 
+				if (value != "")
 				{
-					if ((value.Substring(0, 1) == "\""))
+					if (value.Substring(0, 1) == "\"")
 					{
 						value = value.Substring(1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\""))
+					if (value.Substring(value.Length - 1, 1) == "\"")
 					{
-						value = value.Substring(0, (value.Length - 1));
+						value = value.Substring(0, value.Length - 1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\\"))
+					if (value.Substring(value.Length - 1, 1) == "\\")
 					{
 						this._RemoteDirTo = value;
 					} 
 					else 
 					{
-						this._RemoteDirTo = (value + "\\");
+						this._RemoteDirTo = value + "\\";
 					}
 				} 
 				else 
@@ -504,23 +504,23 @@ namespace SQLServerTask
 			get {return this._LocalDirCopy;} 
 			set 
 			{
-				if ((value != ""))
+				if (value != "")
 				{
-					if ((value.Substring(0, 1) == "\""))
+					if (value.Substring(0, 1) == "\"")
 					{
 						value = value.Substring(1);
 					}
-					if (value.Substring((value.Length - 1), 1) == "\"")
+					if (value.Substring(value.Length - 1, 1) == "\"")
 					{
-						value = value.Substring(0, (value.Length - 1));
+						value = value.Substring(0, value.Length - 1);
 					}
-					if ((value.Substring((value.Length - 1), 1) == "\\"))
+					if (value.Substring(value.Length - 1, 1) == "\\")
 					{
 						this._LocalDirCopy = value;
 					} 
 					else 
 					{
-						this._LocalDirCopy = (value + "\\");
+						this._LocalDirCopy = value + "\\";
 					}
 				} 
 				else 
@@ -654,9 +654,9 @@ namespace SQLServerTask
 				this.groupBoxWeekly.Location = new Point(this.groupBoxAtOnce.Location.X, this.groupBoxAtOnce.Location.Y);
 				this.groupBoxMonthly.Location = new Point(this.groupBoxAtOnce.Location.X, this.groupBoxAtOnce.Location.Y);
 				// An interval of 1 means every day, every week or every month.
-				this.numericUpDownDaily.Value = new Decimal(1);
-				this.numericUpDownWeekly.Value = new Decimal(1);
-				this.numericUpDownMonthly.Value = new Decimal(1);
+				this.numericUpDownDaily.Value = 1;
+				this.numericUpDownWeekly.Value = 1;
+				this.numericUpDownMonthly.Value = 1;
 				this.radioButtonMonthlyDay.Checked = true;
 				this.numericUpDownMonthly.Enabled = true;
 				this.comboBoxMonthlyInterval01.Enabled = false;
@@ -700,7 +700,7 @@ namespace SQLServerTask
 		/// </summary>
 		private void radioButtonBackUp_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if ((radioButtonBackUp.Checked))
+			if (radioButtonBackUp.Checked)
 			{
 				this.groupBoxBackUp.Visible = true;
 				this.groupBoxCopy.Visible = false;
@@ -713,7 +713,7 @@ namespace SQLServerTask
 		/// </summary>
 		private void radioButtonCopy_CheckedChanged(object sender, System.EventArgs e)
 		{
-			if ((radioButtonCopy.Checked))
+			if (radioButtonCopy.Checked)
 			{
 				this.groupBoxBackUp.Visible = false;
 				this.groupBoxCopy.Visible = true;

@@ -20,16 +20,16 @@ namespace SQLServerTask
 				// existing task is to be edited or recreated.
 				if(TaskName == "") // タスク未指定の場合
 				{
-					string _TaskName = "SQLServerTask";
+					string _NewTaskName = "SQLServerTask";
 					Tasks CheckTasks = new Tasks();
 					// CreateTaskName is given the base name "SQLServerTask" and returns a name
 					// that no existing task uses. The result is shown but cannot be edited.
-					_TaskName = CheckTasks.CreateTaskName(_TaskName);	//一意な名前
-					textBoxTaskName.Text = _TaskName;
+					_NewTaskName = CheckTasks.CreateTaskName(_NewTaskName);	//一意な名前
+					textBoxTaskName.Text = _NewTaskName;
 					textBoxTaskName.Enabled = false;
 					// InitializeTask must run after the task object exists, because it writes the
 					// task's properties and adds its first trigger.
-					this.Task = ScheduledTasks.CreateTask(_TaskName);
+					this.Task = ScheduledTasks.CreateTask(_NewTaskName);
 					InitializeTask();
 				}
 				else
@@ -154,7 +154,7 @@ namespace SQLServerTask
 							comboBoxTrigger.Items.Add((TriggerIndex+1).ToString() + ":" + Trigger.ToString());
 							comboBoxTrigger.SelectedIndex = 0;
 							comboBoxTrigger.Enabled = true;
-							// ステップ３：トリガーの内容をフォームに表示
+							// トリガーの内容をフォームに表示
 							SetFromTriggerToForm(TriggerIndex);
 						}
 						else
@@ -260,7 +260,7 @@ namespace SQLServerTask
 				// Every new task starts with one run-once trigger at the date picker's value.
 				Task.Triggers.Add(new RunOnceTrigger(dateTimePickerDate.Value));
 	
-				// ステップ３：トリガーの内容をフォームに表示
+				// トリガーの内容をフォームに表示
 				TriggerList = this.Task.Triggers;
 				Trigger = TriggerList[0];
 				// 新規トリガー
@@ -451,7 +451,6 @@ namespace SQLServerTask
 		{
 			try
 			{
-				TaskScheduler.Task _Task;
 				// When no task object is held yet, this creates the task under TaskName or opens
 				// the existing one. Triggers are then applied to it.
 				if(Task == null)
@@ -460,18 +459,15 @@ namespace SQLServerTask
 					if(!CheckTasks.CheckTaskName(TaskName))
 					{
 						Task = ScheduledTasks.CreateTask(TaskName);
-						_Task = Task;
 					}
 					else
 					{
 						Task = ScheduledTasks.OpenTask(TaskName);
-						_Task = Task;
 					}
 				}
-				else _Task = Task;
 	
 				// Zero means no day is set. It is rebuilt from scratch in each case that uses it.
-				TaskScheduler.DaysOfTheWeek _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)0;
+				TaskScheduler.DaysOfTheWeek _DaysOfTheWeek = 0;
 	
 				// 各トリガーの設定
 				switch(comboBoxMethod.SelectedIndex)
@@ -481,33 +477,32 @@ namespace SQLServerTask
 						// trigger at the combo box's selected index is replaced, so that index
 						// must be valid.
 						if(_CreateTrigger)
-							_Task.Triggers.Add(new RunOnceTrigger(dateTimePickerDate.Value));
+							Task.Triggers.Add(new RunOnceTrigger(dateTimePickerDate.Value));
 						else
-							_Task.Triggers[comboBoxTrigger.SelectedIndex] = new RunOnceTrigger(dateTimePickerDate.Value);
+							Task.Triggers[comboBoxTrigger.SelectedIndex] = new RunOnceTrigger(dateTimePickerDate.Value);
 						break;
 					case 1:	//毎日
 						if(_CreateTrigger)
-							_Task.Triggers.Add(new DailyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , (short)this.numericUpDownDaily.Value));
+							Task.Triggers.Add(new DailyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , (short)this.numericUpDownDaily.Value));
 						else
-							_Task.Triggers[comboBoxTrigger.SelectedIndex] = new DailyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , (short)this.numericUpDownDaily.Value);
+							Task.Triggers[comboBoxTrigger.SelectedIndex] = new DailyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , (short)this.numericUpDownDaily.Value);
 						break;
 					case 2:	//毎週
 						// 曜日の設定
-						_DaysOfTheWeek = new TaskScheduler.DaysOfTheWeek();
 						// The mask is rebuilt from the check boxes alone, so unticked days are
 						// dropped. If no box is ticked, the mask is 0.
-						_DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)0;//最初はリセット
-						if (checkBoxMonday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_MONDAY);
-						if (checkBoxTuesday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_TUESDAY);
-						if (checkBoxWednesday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_WEDNESDAY);
-						if (checkBoxThursday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_THURSDAY);
-						if (checkBoxFriday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_FRIDAY);
-						if (checkBoxSaturday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_SATURDAY);
-						if (checkBoxSunday.Checked) _DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)((int)(_DaysOfTheWeek) | (int) TaskScheduler.DaysOfTheWeek.TASK_SUNDAY);
+						_DaysOfTheWeek = 0;//最初はリセット
+						if (checkBoxMonday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_MONDAY;
+						if (checkBoxTuesday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_TUESDAY;
+						if (checkBoxWednesday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_WEDNESDAY;
+						if (checkBoxThursday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_THURSDAY;
+						if (checkBoxFriday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_FRIDAY;
+						if (checkBoxSaturday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_SATURDAY;
+						if (checkBoxSunday.Checked) _DaysOfTheWeek |= TaskScheduler.DaysOfTheWeek.TASK_SUNDAY;
 						if(_CreateTrigger)
-							_Task.Triggers.Add(new WeeklyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , (TaskScheduler.DaysOfTheWeek)_DaysOfTheWeek , (short)this.numericUpDownWeekly.Value));
+							Task.Triggers.Add(new WeeklyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , _DaysOfTheWeek , (short)this.numericUpDownWeekly.Value));
 						else
-							_Task.Triggers[comboBoxTrigger.SelectedIndex] = new WeeklyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , (TaskScheduler.DaysOfTheWeek)_DaysOfTheWeek , (short)this.numericUpDownWeekly.Value);
+							Task.Triggers[comboBoxTrigger.SelectedIndex] = new WeeklyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute , _DaysOfTheWeek , (short)this.numericUpDownWeekly.Value);
 						break;
 					case 3:	//毎月
 						if(radioButtonMonthlyDay.Checked)
@@ -520,16 +515,16 @@ namespace SQLServerTask
 							if(MOY == 0)
 							{
 								if(_CreateTrigger)
-									_Task.Triggers.Add(new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD));
+									Task.Triggers.Add(new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD));
 								else
-									_Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD);
+									Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD);
 							}
 							else
 							{
 								if(_CreateTrigger)
-									_Task.Triggers.Add(new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD, _MOY));
+									Task.Triggers.Add(new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD, _MOY));
 								else
-									_Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD, _MOY);
+									Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, NOD, _MOY);
 							}
 						}
 						else if(radioButtonMonthlyInterval.Checked)
@@ -555,8 +550,7 @@ namespace SQLServerTask
 									_WhichWeek = TaskScheduler.WhichWeek.TASK_LAST_WEEK;
 									break;
 							}
-							_DaysOfTheWeek = new TaskScheduler.DaysOfTheWeek();
-							_DaysOfTheWeek = (TaskScheduler.DaysOfTheWeek)0;
+							_DaysOfTheWeek = 0;
 							// Combo positions 0–6 run from Monday to Sunday, and exactly one day
 							// is set.
 							switch(comboBoxMonthlyInterval02.SelectedIndex)
@@ -586,35 +580,34 @@ namespace SQLServerTask
 							if(MOY == 0)
 							{
 								if(_CreateTrigger)
-									_Task.Triggers.Add(new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, (TaskScheduler.DaysOfTheWeek)_DaysOfTheWeek, (TaskScheduler.WhichWeek)_WhichWeek));
+									Task.Triggers.Add(new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, _DaysOfTheWeek, _WhichWeek));
 								else
-									_Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, (TaskScheduler.DaysOfTheWeek)_DaysOfTheWeek, (TaskScheduler.WhichWeek)_WhichWeek);
+									Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, _DaysOfTheWeek, _WhichWeek);
 							}
 							else
 							{
 								if(_CreateTrigger)
-									_Task.Triggers.Add(new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, (TaskScheduler.DaysOfTheWeek)_DaysOfTheWeek, (TaskScheduler.WhichWeek)_WhichWeek, (MonthsOfTheYear)this.MOY));
+									Task.Triggers.Add(new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, _DaysOfTheWeek, _WhichWeek, this.MOY));
 								else
-									_Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, (TaskScheduler.DaysOfTheWeek)_DaysOfTheWeek, (TaskScheduler.WhichWeek)_WhichWeek, (MonthsOfTheYear)this.MOY);
+									Task.Triggers[comboBoxTrigger.SelectedIndex] = new MonthlyDOWTrigger((short)dateTimePickerTime.Value.Hour, (short)dateTimePickerTime.Value.Minute, _DaysOfTheWeek, _WhichWeek, this.MOY);
 							}
 						}
 						break;
 				}
-				Task = _Task;
-				TriggerList = _Task.Triggers;
+				TriggerList = Task.Triggers;
 				// A newly added trigger is always last, so its list number is the trigger count.
 				// For example, with 3 triggers the label is "3:" and the index is 2.
 				if(_CreateTrigger)
 				{
-					if(_Task.Triggers.Count==0)
+					if(Task.Triggers.Count==0)
 					{
-						Trigger = _Task.Triggers[0];
+						Trigger = Task.Triggers[0];
 						comboBoxTrigger.Items.Add(1 + ":" + Trigger.ToString());
 						comboBoxTrigger.SelectedIndex = 0;
 					}
 					else
 					{
-						Trigger = _Task.Triggers[_Task.Triggers.Count-1];
+						Trigger = Task.Triggers[Task.Triggers.Count-1];
 						comboBoxTrigger.Items.Add(TriggerList.Count + ":" + Trigger.ToString());
 						comboBoxTrigger.SelectedIndex = TriggerList.Count-1;
 					}
@@ -623,7 +616,7 @@ namespace SQLServerTask
 				{
 					// After an edit, the selected entry's text is rebuilt so that the list shows
 					// the replaced trigger.
-					Trigger = _Task.Triggers[comboBoxTrigger.SelectedIndex];
+					Trigger = Task.Triggers[comboBoxTrigger.SelectedIndex];
 					comboBoxTrigger.Items[comboBoxTrigger.SelectedIndex] = (comboBoxTrigger.SelectedIndex+1).ToString() + ":" + Trigger.ToString();
 				}
 
@@ -636,11 +629,10 @@ namespace SQLServerTask
 					maxWidth = (int)Math.Max((float)maxWidth, g.MeasureString(str, comboBoxTrigger.Font).Width);
 				} 
 				// 追加の表示幅
-				int currentlyWidth = 0;
+				int extraWidth = 0;
 				// 最大幅をドロップダウンの幅に設定
-				comboBoxTrigger.DropDownWidth = maxWidth + currentlyWidth;
+				comboBoxTrigger.DropDownWidth = maxWidth + extraWidth;
 				g.Dispose();
-				g = null;
 			}
 			catch(Exception ex)
 			{

@@ -336,8 +336,7 @@ namespace SQLServerTask
 			}
 			// The day mask starts at zero and each checked box adds its flag with OR. Monday plus
 			// Friday, for example, gives Monday | Friday.
-			DaysOfTheWeek tmpDayOfTheWeek = (DaysOfTheWeek)0;
-			tmpDayOfTheWeek = (DaysOfTheWeek)0;
+			DaysOfTheWeek tmpDayOfTheWeek = 0;
 			if(checkBoxMonday.Checked==true)
 				tmpDayOfTheWeek=tmpDayOfTheWeek | DaysOfTheWeek.Monday;
 			if(checkBoxTuesday.Checked==true)
@@ -407,9 +406,7 @@ namespace SQLServerTask
 				// the one it was copied from. The new label number is Count+1, taken before the
 				// item is added.
 				Trigger tmpTrigger = (Trigger)this.Trigger.Clone();
-				TriggerList tmpTriggerList = this.TriggerList;
-				tmpTriggerList.Add(tmpTrigger);
-				this.TriggerList = tmpTriggerList;
+				this.TriggerList.Add(tmpTrigger);
 				this.comboBoxTrigger.Items.Add((this.comboBoxTrigger.Items.Count+1).ToString()+":"+this.Trigger.ToString());
 				this.comboBoxTrigger.SelectedIndex = this.comboBoxTrigger.Items.Count - 1;
 			}else{
@@ -430,9 +427,7 @@ namespace SQLServerTask
 				}
 				// The combo is refilled after a removal because every later trigger's number
 				// shifts down by one.
-				TriggerList tmpTriggerList = TriggerList;
-				tmpTriggerList.RemoveAt(comboBoxTrigger.SelectedIndex);
-				this.TriggerList = tmpTriggerList;
+				this.TriggerList.RemoveAt(comboBoxTrigger.SelectedIndex);
 				this.comboBoxTrigger.Items.Clear();
 				// When the last trigger is deleted, the placeholder comes back and the list and
 				// trigger are set to null. buttonSet and buttonApply then refuse to save.
@@ -882,7 +877,6 @@ namespace SQLServerTask
 				// null password; otherwise the Windows credentials are used. For a copy, the
 				// source's Windows credentials win. The destination's are used only when the
 				// source uses SQL authentication.
-				Task tmpTask = this.Task;
 				// パスワードを保存する処理
 				if(radioButtonBackUp.Checked){
 					if(radioButtonSQL.Checked){
@@ -903,7 +897,7 @@ namespace SQLServerTask
 				}
 				
 				// タスクの登録
-				tmpTask.Save();
+				this.Task.Save();
 				
 				// References are cleared only after Save succeeds. If Save throws, the catch
 				// leaves the form open with the task intact.
@@ -943,7 +937,6 @@ namespace SQLServerTask
 				if(CheckInput()==false){
 					return;
 				}
-				Task tmpTask = this.Task;
 				// パスワードを保存する処理
 				if(radioButtonBackUp.Checked){
 					if(radioButtonSQL.Checked){
@@ -964,7 +957,7 @@ namespace SQLServerTask
 				}
 				
 				// タスクの登録
-				tmpTask.Save();
+				this.Task.Save();
 			}catch(Exception ex){
                 MsgBox.Show(this, ex.Message);
 			}

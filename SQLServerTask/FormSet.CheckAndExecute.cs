@@ -18,7 +18,6 @@ namespace SQLServerTask{
 		}
 		private bool CheckInput(){
 			try{
-				SQLServerTaskCon.CryptoValue cv;
 				if(radioButtonBackUp.Checked){
 					if(!CheckInputBackupAccount())
 						return false;
@@ -26,7 +25,6 @@ namespace SQLServerTask{
 						return false;
 					if(!CheckInputLocalDir())
 						return false;
-					cv=new SQLServerTaskCon.CryptoValue();
 					// The stored job arguments are built from fields that the CheckInput helpers
 					// above set. The checks must run first or stale values from an earlier run are
 					// written. RemoteDir and LocalDir are quoted so that paths with spaces stay
@@ -60,7 +58,6 @@ namespace SQLServerTask{
 					// The target names are worked out here, before the run, so bgWorker2_DoWork
 					// can pair each source database with a target name by index.
 					DBNameTo=dbc.GetDBName(DBNamesFrom,DBNamesTo,DBNamesToPattern);
-					cv=new SQLServerTaskCon.CryptoValue();
 					// For a copy, Method is 3, set by both account checks. DBNamesToPattern is
 					// written as the combo index, so the saved value depends on the order of the
 					// combo items. The folders are quoted the same way as for a backup.
@@ -97,15 +94,13 @@ namespace SQLServerTask{
 						return false;
 					}
 				}
-				char[] uic=System.IO.Path.GetInvalidPathChars();
-				char[] unc=System.IO.Path.GetInvalidFileNameChars();
 				if(textBoxDBNames.Text==""){
 					MsgBox.Show(this,"データベースを指定してください。");
 					return false;
 				}
 				// The whole comma-separated list is checked against invalid file-name characters.
 				// A comma is allowed, so names are split only after this check passes.
-				if(textBoxDBNames.Text.IndexOfAny(unc)>=0){
+				if(textBoxDBNames.Text.IndexOfAny(invalidFileNameChars)>=0){
 					MsgBox.Show(this,"データベース名に使用できない文字が使われています。");
 					return false;
 				}
@@ -207,13 +202,11 @@ namespace SQLServerTask{
 						return false;
 					}
 				}
-				char[] uic=System.IO.Path.GetInvalidPathChars();
-				char[] unc=System.IO.Path.GetInvalidFileNameChars();
 				if(textBoxDBNamesFrom.Text==""){
 					MsgBox.Show(this,"コピー元のデータベースを指定してください。");
 					return false;
 				}
-				if(textBoxDBNamesFrom.Text.IndexOfAny(unc)>=0){
+				if(textBoxDBNamesFrom.Text.IndexOfAny(invalidFileNameChars)>=0){
 					MsgBox.Show(this,"コピー元のデータベース名に使用できない文字が使われています。");
 					return false;
 				}
@@ -385,7 +378,7 @@ namespace SQLServerTask{
 					return;
 				if(!CheckInputBackupAccount())
 					return;
-				string ts="";
+				string ng="";
 				string ok="";
 				// Only the first listed database is used to open the connection that tests the
 				// server folder. An empty first entry, such as text starting with a comma, stops
@@ -394,7 +387,7 @@ namespace SQLServerTask{
 					SQLServerTaskCon.SQLBackUp sqlbu=new SQLServerTaskCon.SQLBackUp(Server,UserName,Password,DBName[0],Auth);
 					try{
 						if(!sqlbu.CheckDir(RemoteDir))
-							ts=ts+"\n"+RemoteDir;
+							ng=ng+"\n"+RemoteDir;
 						else
 							ok=ok+"\n"+RemoteDir;
 					}finally{
@@ -406,19 +399,19 @@ namespace SQLServerTask{
 					MsgBox.Show(this,"データベース名を確認してください。");
 					return;
 				}
-				string r="";
-				if(ts!="")
-					r="フォルダ:\n"+ts+"\n\nの接続に失敗しました。";
+				string msg="";
+				if(ng!="")
+					msg="フォルダ:\n"+ng+"\n\nの接続に失敗しました。";
 				if(ok!=""){
 					// When one folder failed and another succeeded, this assignment replaces the
-					// failure text. With a single folder only one of ts and ok is ever filled, so
+					// failure text. With a single folder only one of ng and ok is ever filled, so
 					// this branch is not reached.
-					if(r!="")
-						r="\n\nフォルダ:\n"+ok+"\n\nの接続に成功しました。";
+					if(msg!="")
+						msg="\n\nフォルダ:\n"+ok+"\n\nの接続に成功しました。";
 					else
-						r="フォルダ:\n"+ok+"\n\nの接続に成功しました。";
+						msg="フォルダ:\n"+ok+"\n\nの接続に成功しました。";
 				}
-				MsgBox.Show(this,r);
+				MsgBox.Show(this,msg);
 			}catch(Exception ex){
 				MsgBox.Show(this,ex.Message);
 			}
@@ -469,10 +462,9 @@ namespace SQLServerTask{
 		}
 		private void bgWorker_DoWork(object sender,DoWorkEventArgs e){
 			try{
-				BackgroundWorker worker=(BackgroundWorker)sender;
-				string ts="";
+				string ng="";
 				string ok="";
-				string m="";
+				string msg="";
 				// DBName holds the list split on commas, so an entry is empty when the text has a
 				// doubled, leading or trailing comma; those entries are skipped here. With "a,,b"
 				// only a and b are backed up.
@@ -482,14 +474,14 @@ namespace SQLServerTask{
 						try{
 							sqlbu=new SQLServerTaskCon.SQLBackUp(Server,UserName,Password,DBName[i],Auth);
 							if(!sqlbu.DoBackup(RemoteDir,LocalDir,Save,Method))
-								ts=ts+"\n"+DBName[i];
+								ng=ng+"\n"+DBName[i];
 							else
 								ok=ok+"\n"+DBName[i];
 						}catch(Exception ex){
-							// A database that threw is listed as failed. m keeps the message of the
+							// A database that threw is listed as failed. msg keeps the message of the
 							// last one that threw, and the summary below is put after it.
-							ts=ts+"\n"+DBName[i];
-							m=ex.Message;
+							ng=ng+"\n"+DBName[i];
+							msg=ex.Message;
 						}finally{
 							if(sqlbu!=null)
 								sqlbu.Exit();
@@ -498,17 +490,17 @@ namespace SQLServerTask{
 				}
 				// The failure list is built first and the success list is appended after it. For
 				// "a,b" where only b fails, the message lists b as failed and then a as succeeded.
-				if(ts!="")
-					m=(m!=""?m+"\n\n":"")+"データベース:\n"+ts+"\n\nのバックアップに失敗しました。";
+				if(ng!="")
+					msg=(msg!=""?msg+"\n\n":"")+"データベース:\n"+ng+"\n\nのバックアップに失敗しました。";
 				if(ok!=""){
-					if(m!="")
-						m=m+"\nデータベース:\n"+ok+"\n\nのバックアップに成功しました。";
+					if(msg!="")
+						msg=msg+"\nデータベース:\n"+ok+"\n\nのバックアップに成功しました。";
 					else
-						m="データベース:\n"+ok+"\n\nのバックアップに成功しました。";
+						msg="データベース:\n"+ok+"\n\nのバックアップに成功しました。";
 				}
 				// The Result is read in RunWorkerCompleted on the UI thread; this method does not
 				// touch any control.
-				e.Result=m;
+				e.Result=msg;
 			}catch{
 				throw;
 			}
@@ -635,10 +627,9 @@ namespace SQLServerTask{
 		}
 		private void bgWorker2_DoWork(object sender,DoWorkEventArgs e){
 			try{
-				BackgroundWorker worker=(BackgroundWorker)sender;
-				string ts="";
+				string ng="";
 				string ok="";
-				string m="";
+				string msg="";
 				for(int i=0;i<DBNameFrom.Length;i++){
 					if(DBNameFrom[i]!=""){
 						SQLServerTaskCon.DBCopy dbc=null;
@@ -649,28 +640,28 @@ namespace SQLServerTask{
 							// pattern, so it must have at least as many entries as DBNameFrom.
 							dbc.Connect(ServerFrom,UserNameFrom,PasswordFrom,DBNameFrom[i],RemoteDirFrom,AuthFrom,ServerTo,UserNameTo,PasswordTo,DBNameTo[i],RemoteDirTo,AuthTo,LocalDirCopy);
 							if(!dbc.DoCopy())
-								ts=ts+"\n"+DBNameFrom[i];
+								ng=ng+"\n"+DBNameFrom[i];
 							else
 								ok=ok+"\n"+DBNameFrom[i];
 						}catch(Exception ex){
 							// 例外の出たデータベースも失敗に数え、その文の後ろにまとめを付ける
-							ts=ts+"\n"+DBNameFrom[i];
-							m=ex.Message;
+							ng=ng+"\n"+DBNameFrom[i];
+							msg=ex.Message;
 						}finally{
 							if(dbc!=null)
 								dbc.Exit();
 						}
 					}
 				}
-				if(ts!="")
-					m=(m!=""?m+"\n\n":"")+"データベース:\n"+ts+"\n\nのコピーに失敗しました。";
+				if(ng!="")
+					msg=(msg!=""?msg+"\n\n":"")+"データベース:\n"+ng+"\n\nのコピーに失敗しました。";
 				if(ok!=""){
-					if(m!="")
-						m=m+"\nデータベース:\n"+ok+"\n\nのコピーに成功しました。";
+					if(msg!="")
+						msg=msg+"\nデータベース:\n"+ok+"\n\nのコピーに成功しました。";
 					else
-						m="データベース:\n"+ok+"\n\nのコピーに成功しました。";
+						msg="データベース:\n"+ok+"\n\nのコピーに成功しました。";
 				}
-				e.Result=m;
+				e.Result=msg;
 			}catch(Exception ex){
 				throw ex;
 			}

@@ -30,10 +30,9 @@ namespace SQLServerTask
 				// DoEvents lets the placeholder menu paint before DoSearch runs synchronously on
 				// the UI thread. While it runs, the form cannot repaint or react to input.
 				Application.DoEvents();
-				ArrayList retSearch = new ArrayList();	
 				Search aSearch = new Search();
-				retSearch = aSearch.DoSearch();	
-				ToolStripMenuItem opDBName;
+				ArrayList retSearch = aSearch.DoSearch();
+				ToolStripMenuItem opServerName;
 				// A null result shows a single "not found" item. A non-null but empty list leaves
 				// the menu empty under the "BackUp" tag.
 				if(retSearch != null)
@@ -43,8 +42,8 @@ namespace SQLServerTask
 					{
 						// The cast assumes every search result is a string. Any other element type
 						// throws InvalidCastException, which the catch below shows as a message.
-						opDBName = new ToolStripMenuItem((string)retSearch[i]);
-						contextMenuStrip1.Items.Add(opDBName);
+						opServerName = new ToolStripMenuItem((string)retSearch[i]);
+						contextMenuStrip1.Items.Add(opServerName);
 					}
 					contextMenuStrip1.Text = "BackUp";
 					contextMenuStrip1.Refresh();
@@ -53,8 +52,8 @@ namespace SQLServerTask
 				else
 				{
 					contextMenuStrip1.Items.Clear();		
-					opDBName = new ToolStripMenuItem("見つかりませんでした。");
-					contextMenuStrip1.Items.Add(opDBName);
+					opServerName = new ToolStripMenuItem("見つかりませんでした。");
+					contextMenuStrip1.Items.Add(opServerName);
 					contextMenuStrip1.Text = "NotFound";
 					contextMenuStrip1.Refresh();
 					contextMenuStrip1.Show(this,this.PointToClient(p));
@@ -82,17 +81,16 @@ namespace SQLServerTask
 				contextMenuStrip1.Show(this,this.PointToClient(p));
 				contextMenuStrip1.Opacity=100;
 				Application.DoEvents();				
-				ArrayList retSearch = new ArrayList();	
 				Search aSearch = new Search();
-				retSearch = aSearch.DoSearch();	
-				ToolStripMenuItem opDBName;
+				ArrayList retSearch = aSearch.DoSearch();
+				ToolStripMenuItem opServerName;
 				if(retSearch != null)
 				{
 					contextMenuStrip1.Items.Clear();
 					for(int i=0;i<retSearch.Count;i++)
 					{
-						opDBName = new ToolStripMenuItem((string)retSearch[i]);
-						contextMenuStrip1.Items.Add(opDBName);
+						opServerName = new ToolStripMenuItem((string)retSearch[i]);
+						contextMenuStrip1.Items.Add(opServerName);
 					}
 					contextMenuStrip1.Text = "CopyFrom";
 					contextMenuStrip1.Refresh();
@@ -101,8 +99,8 @@ namespace SQLServerTask
 				else
 				{
 					contextMenuStrip1.Items.Clear();		
-					opDBName = new ToolStripMenuItem("見つかりませんでした。");
-					contextMenuStrip1.Items.Add(opDBName);
+					opServerName = new ToolStripMenuItem("見つかりませんでした。");
+					contextMenuStrip1.Items.Add(opServerName);
 					contextMenuStrip1.Text = "NotFound";					
 				}
 				contextMenuStrip1.Refresh();
@@ -129,17 +127,16 @@ namespace SQLServerTask
 				contextMenuStrip1.Show(this,this.PointToClient(p));
 				contextMenuStrip1.Opacity=100;
 				Application.DoEvents();							
-				ArrayList retSearch = new ArrayList();	
 				Search aSearch = new Search();
-				retSearch = aSearch.DoSearch();	
-				ToolStripMenuItem opDBName;
+				ArrayList retSearch = aSearch.DoSearch();
+				ToolStripMenuItem opServerName;
 				if(retSearch != null)
 				{
 					contextMenuStrip1.Items.Clear();
 					for(int i=0;i<retSearch.Count;i++)
 					{
-						opDBName = new ToolStripMenuItem((string)retSearch[i]);
-						contextMenuStrip1.Items.Add(opDBName);
+						opServerName = new ToolStripMenuItem((string)retSearch[i]);
+						contextMenuStrip1.Items.Add(opServerName);
 					}
 					contextMenuStrip1.Text = "CopyTo";
 					contextMenuStrip1.Refresh();
@@ -148,8 +145,8 @@ namespace SQLServerTask
 				else
 				{
 					contextMenuStrip1.Items.Clear();		
-					opDBName = new ToolStripMenuItem("見つかりませんでした。");
-					contextMenuStrip1.Items.Add(opDBName);
+					opServerName = new ToolStripMenuItem("見つかりませんでした。");
+					contextMenuStrip1.Items.Add(opServerName);
 					contextMenuStrip1.Text = "NotFound";					
 				}
 				contextMenuStrip1.Refresh();

@@ -529,7 +529,7 @@ namespace SQLServerTask
 						}
 						else if(radioButtonMonthlyInterval.Checked)
 						{
-							TaskScheduler.WhichWeek _WhichWeek = new TaskScheduler.WhichWeek();
+							TaskScheduler.WhichWeek _WhichWeek = 0;
 							// Combo positions 0–4 map to the first to fourth week, then the last
 							// week. This is the reverse of the mapping in SetFromTriggerToForm.
 							switch(comboBoxMonthlyInterval01.SelectedIndex)

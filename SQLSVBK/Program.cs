@@ -36,8 +36,8 @@ namespace SQLSVBK
 
             // Any failure inside Execute is caught and printed there, so Main returns normally
             // once the usage text is skipped.
-            SQLSVBK SQLSVBK = new SQLSVBK();
-            SQLSVBK.Execute();
+            SQLSVBK sv = new SQLSVBK();
+            sv.Execute();
         }
     }
 }

@@ -198,9 +198,8 @@ namespace SQLSVBK
                 this.Auth = 0;
                 
                 string CL = "";
-                string[] ClL;
-                string _param;
-                string[] _nextparam;
+                string[] _params;
+                string[] _sepparam;
                 int _int;
 
                 DBName = new string[] { "" };
@@ -210,53 +209,52 @@ namespace SQLSVBK
                 // may contain "/".
                 CL = System.Environment.CommandLine;
                 CL = CL.Trim();
-                ClL = System.Text.RegularExpressions.Regex.Split(CL, @"(?:^|\s)/");
-                foreach (string item in ClL)
+                _params = System.Text.RegularExpressions.Regex.Split(CL, @"(?:^|\s)/");
+                foreach (string item in _params)
                 {
-                    _param = item;
                     // SepParam returns two empty strings for an item with no colon, which matches
                     // no case and is ignored. When a key appears more than once, the last one
                     // wins.
-                    _nextparam = SepParam(_param.Trim());
+                    _sepparam = SepParam(item.Trim());
 
-                    switch (_nextparam[0])
+                    switch (_sepparam[0])
                     {
                         case "Server":
                             //サーバ名の取得
-                            this.Server = _nextparam[1];
+                            this.Server = _sepparam[1];
                             break;
                         case "UserName":
                             //ユーザ名の取得
-                            this.UserName = _nextparam[1];
+                            this.UserName = _sepparam[1];
                             break;
                         case "Password":
                             //パスワードの取得
-                            this.Password = _nextparam[1];
+                            this.Password = _sepparam[1];
                             break;
                         case "DBNames":
                             //データベース名の取得
-                            this.DBNames = _nextparam[1];
+                            this.DBNames = _sepparam[1];
                             // An empty /DBNames: leaves DBName as the single empty entry.
                             // "db1,,db2" yields an empty middle entry, which the loop reports and
                             // skips.
-                            if (_nextparam[1] != "")
+                            if (_sepparam[1] != "")
                             {
                                 this.DBName = this.DBNames.Split(",".ToCharArray());
                             }
                             break;
                         case "RemoteDir":
                             //リモート作業フォルダの取得
-                            this.RemoteDir = _nextparam[1];
+                            this.RemoteDir = _sepparam[1];
                             break;
                         case "LocalDir":
                             //ローカル作業フォルダの取得
-                            this.LocalDir = _nextparam[1];
+                            this.LocalDir = _sepparam[1];
                             break;
                         case "Method":
                             //バックアップ方法の取得
-                            if (_nextparam[1] != "")
+                            if (_sepparam[1] != "")
                             {
-                                if (int.TryParse(_nextparam[1], out _int))
+                                if (int.TryParse(_sepparam[1], out _int))
                                 {
                                     this.Method = _int;
                                 }
@@ -272,9 +270,9 @@ namespace SQLSVBK
                             break;
                         case "Save":
                             //履歴保存方法の取得
-                            if (_nextparam[1] != "")
+                            if (_sepparam[1] != "")
                             {
-                                if (int.TryParse(_nextparam[1], out _int))
+                                if (int.TryParse(_sepparam[1], out _int))
                                 {
                                     this.Save = _int;
                                 }
@@ -290,9 +288,9 @@ namespace SQLSVBK
                             break;
                         case "Auth":
                             //認証方法の取得
-                            if (_nextparam[1] != "")
+                            if (_sepparam[1] != "")
                             {
-                                if (int.TryParse(_nextparam[1], out _int))
+                                if (int.TryParse(_sepparam[1], out _int))
                                 {
                                     this.Auth = _int;
                                 }
@@ -321,12 +319,12 @@ namespace SQLSVBK
                     {
                         Console.WriteLine("データベース：" + DBName[i] + "のバックアップを実行します。");
 
-                        SQLBackUp SQLBackUp = new SQLBackUp(this.Server, this.UserName, this.Password, DBName[i], this.Auth);
+                        SQLBackUp SQLBack = new SQLBackUp(this.Server, this.UserName, this.Password, DBName[i], this.Auth);
 
                         //バックアップ実行
-                        SQLBackUp.DoBackup(RemoteDir, LocalDir, Save, Method);
+                        SQLBack.DoBackup(RemoteDir, LocalDir, Save, Method);
                         //終了
-                        SQLBackUp.Exit();
+                        SQLBack.Exit();
 
                         Console.WriteLine("データベース：" + DBName[i] + "のバックアップが終了しました。");
                     }

@@ -261,16 +261,16 @@ namespace SQLSVCP
         private string _DBNamesFrom = "";
         private string[] _DBNameFrom = { ""};
         private string _RemoteDirFrom = @"C:\";
-        private int _AuthFrom = 0;
+        private int _AuthFrom = (int)Constants.AuthType.uid_pwd;
         private string _ServerTo = "";
         private string _UserNameTo = "";
         private string _PasswordTo = "";
         private string _CryptoPasswordTo = "";
         private string _DBNamesTo = "";
         private string[] _DBNameTo = { "" };
-        private int _DBNamesToPattern = 2;
+        private int _DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
         private string _RemoteDirTo = @"C:\";
-        private int _AuthTo = 0;
+        private int _AuthTo = (int)Constants.AuthType.uid_pwd;
         private string _LocalDirCopy = @"C:\";
         #endregion
         #region メソッド
@@ -281,9 +281,9 @@ namespace SQLSVCP
             // copied stay copied.
             try
             {
-                String args = System.Environment.CommandLine;
+                String commandLine = System.Environment.CommandLine;
                 // 引数を取得する
-                AnalyzeParam(args);
+                AnalyzeParam(commandLine);
                 // 入力チェック
                 if (CheckDBCopy() == false) { return; }
 
@@ -341,7 +341,7 @@ namespace SQLSVCP
                 this.PasswordTo = "";
                 this.CryptoPasswordTo = "";
                 this.DBNamesTo = "";
-                this.DBNamesToPattern = 2;
+                this.DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
                 this.RemoteDirTo = "";
                 this.AuthTo = (int)Constants.AuthType.uid_pwd;
                 this.LocalDirCopy = "";
@@ -426,12 +426,12 @@ namespace SQLSVCP
                                 }
                                 else
                                 {
-                                    this.DBNamesToPattern = 2;
+                                    this.DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
                                 }
                             }
                             else
                             {
-                                this.DBNamesToPattern = 2;
+                                this.DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
                             }
                             break;
                         case "DBNamesTo":
@@ -566,7 +566,7 @@ namespace SQLSVCP
                             // fails here even though both options are set.
                             if (DBNameFrom.Length != DBNameTo.Length)
                             {
-                                if (Message == "") { Message = "コピー元とコピー先のデータベースの数が一致しません。"; ; } else { Message += "　コピー元とコピー先のデータベースの数が一致しません。"; }
+                                if (Message == "") { Message = "コピー元とコピー先のデータベースの数が一致しません。"; } else { Message += "　コピー元とコピー先のデータベースの数が一致しません。"; }
                                 ans = false;
                             }
                         }

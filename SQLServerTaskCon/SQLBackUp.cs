@@ -570,7 +570,7 @@ namespace SQLServerTaskCon{
 				//SQLServerのバージョンを取得
 				Version = GetVersion();
 
-				//バージョンにより、使用可能な機能さを調べる。
+				//バージョンにより、使用可能な機能を調べる。
 				switch(Version){
 					case  0:
 						throw new Exception("SQL Serverのバージョンを調べることができませんでした。");
@@ -615,7 +615,7 @@ namespace SQLServerTaskCon{
 						throw new Exception("対応していないSQL Serverのバージョンです。");
 				}
 
-				//バージョンにより使用側マッドを選択
+				//バージョンにより使用するメソッドを選択
 				switch(Version){
 					case  0:
 						throw new Exception("SQL Serverのバージョンを調べることができませんでした。");
@@ -785,7 +785,7 @@ namespace SQLServerTaskCon{
 								// SqlFileStream reads the data through Win32 file access, which
 								// needs access level 2. The previous level is recorded so it can
 								// be put back after the read.
-								if(!EnabletFileStreamAccessLevel()){
+								if(!EnableFileStreamAccessLevel()){
 									throw new Exception("FileStream Access Levelを修正できませんでした。");
 								}
 								restoreLevel = true;
@@ -820,7 +820,7 @@ namespace SQLServerTaskCon{
 				//SQL Server2005以上なら2GB以上のデータに対応しているので、
 				//条件に応じてファイルを分割したり、
 				//条件に応じてSQL Server 2008のファイルストリームデータ型を使用して取り込む
-				Int64 compSize = 2147483647;
+				Int64 compSize = Int32.MaxValue;
 				if(DoCopy){
 					compSize = 1073741824;
 				}
@@ -837,14 +837,14 @@ namespace SQLServerTaskCon{
 							FileStream = false;
 
 							//サーバ側に分割用のプログラムが置かれているかを調べ、あれば先に進む
-							if(!IsExits(RemoteDivideFileName)){
+							if(!FileExists(RemoteDivideFileName)){
 								throw new Exception("サーバ側のバックアップファイルの分割に必要な「divide.exe」がありません。");
 							}
 
 							if(DivideSize == 0){
 								// This matches the default that DivideFile() treats as "no size
 								// argument". 2,000,000,000 is below int.MaxValue.
-								DivideSize = 2000000000;
+								DivideSize = CV.DefaultDivideSize;
 							}
 
 							//分割するファイルの数の決定
@@ -864,8 +864,7 @@ namespace SQLServerTaskCon{
 										// ".001" and i = 11 gives ".012". The local names and the
 										// cleanup loops use the same pattern.
 										_filename = RemoteFileNameBody + "." + string.Format("{0:000}",i+1);
-										Int64 _filesize = 0;
-										_filesize = GetFileSize(_filename);
+										Int64 _filesize = GetFileSize(_filename);
 										if(_filesize == 0){
 											throw new Exception("サーバ側のバックアップファイルのサイズの取得に失敗しました。");
 										}
@@ -1118,8 +1117,8 @@ namespace SQLServerTaskCon{
 					if((!DoCopy && reg.GetRegistry("DeleteRemoteDivide") == "1") || (DoCopy && reg.GetRegistry("DeleteRemoteDivideCopyFrom") == "1")){
 						for(int i = 0;i < FileCount;i++){
 							_filename = RemoteFileNameBody + "." + string.Format("{0:000}",i+1);
-							// IsExits() returns false when DIR reports the file missing.
-							if(IsExits(_filename)){
+							// FileExists() returns false when DIR reports the file missing.
+							if(FileExists(_filename)){
 								if(!DeleteFile(_filename)){
 									throw new Exception("サーバ側のファイルの削除に失敗しました。:" + _filename);
 								}
@@ -1160,7 +1159,7 @@ namespace SQLServerTaskCon{
 			FileStream fs = null;
 			try{
 				// 8,388,608 bytes is 8 MiB per read.
-				int buffer_size = 8388608;
+				int buffer_size = CV.BufferSize;
 				Int64 read_size = 0;
 				long start_pos = 0;
 				Byte[] buffer = new Byte[buffer_size];
@@ -1215,7 +1214,7 @@ namespace SQLServerTaskCon{
 				fs = new System.IO.FileStream(_filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
 				BinaryWriter myWriter = new BinaryWriter(fs);
 
-				int buffer_size = 8388608;
+				int buffer_size = CV.BufferSize;
 				Byte[] buffer = new Byte[buffer_size];
 
 				// Read may return fewer bytes than asked before the end; only 0 means the end.
@@ -1397,10 +1396,9 @@ namespace SQLServerTaskCon{
 					_RemoteDir = _RemoteDir + @"\";
 				}
 				//SQLServerのバージョンを取得
-				int ver = 0;
-				ver = GetVersion();
+				int ver = GetVersion();
 
-				//バージョンにより使用側マッドを選択
+				//バージョンにより使用するメソッドを選択
 				switch(ver){
 					case  0:
 						return false;
@@ -1575,13 +1573,13 @@ namespace SQLServerTaskCon{
 		}
 
 		/******************************
-		 *IsExits									   
+		 *FileExists									   
 		 ***************											   
 		 * サーバ上のファイルの存在チェックプロシージャ 				   
 		 *								   
 		 ***************
 		******************************/
-		private bool IsExits(string _RemoteFile){
+		private bool FileExists(string _RemoteFile){
 			try{
 				if(_conn == null){
 					return false;
@@ -1627,14 +1625,14 @@ namespace SQLServerTaskCon{
 		 *＜used seftware SQL Server 2000＞											   
 		***************
 		******************************/
-		private bool DivideFile(string Source,string Destination,long c){
+		private bool DivideFile(string Source,string Destination,long count){
 			try{
-				return DivideFile(Source,Destination,c,2000000000);
+				return DivideFile(Source,Destination,count,CV.DefaultDivideSize);
 			}catch{
 				throw;
 			}
 		}
-		private bool DivideFile(string Source,string Destination,long c,Int64 _DivideSize){
+		private bool DivideFile(string Source,string Destination,long count,Int64 _DivideSize){
 			try{
 				if(_conn == null){
 					return false;
@@ -1646,7 +1644,7 @@ namespace SQLServerTaskCon{
 
 				// divide.exe gets the size argument only when it differs from 2,000,000,000. The
 				// whole command is quoted once more because cmd /c drops its first and last quote.
-				if(_DivideSize == 2000000000){
+				if(_DivideSize == CV.DefaultDivideSize){
 					Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell '\"\"" + QuoteLiteral(RemoteDivideFileName) + "\" \"" + QuoteLiteral(Source) + "\" \"" + QuoteLiteral(Destination) + "\"\"';PRINT @result;";
 				}else{
 					Command.CommandText = "DECLARE @result nvarchar;EXEC @result = master.dbo.xp_cmdshell '\"\"" + QuoteLiteral(RemoteDivideFileName) + "\" \"" + QuoteLiteral(Source) + "\" \"" + QuoteLiteral(Destination) + "\" " + _DivideSize + "\"';PRINT @result;";
@@ -1657,9 +1655,9 @@ namespace SQLServerTaskCon{
 				Int64 Divide_Filesize = 0;
 
 				//分割されたファイルが数あるか調べる
-				for(int i = 0;i < c;i++){
+				for(int i = 0;i < count;i++){
 					_filename = Destination + "." + string.Format("{0:000}",i+1);
-					if(!IsExits(_filename)){
+					if(!FileExists(_filename)){
 						throw new Exception("ファイルが存在しません。データの分割に失敗しました。");
 					}
 					Divide_Filesize = Divide_Filesize + GetFileSize(_filename);
@@ -1758,7 +1756,6 @@ namespace SQLServerTaskCon{
 				}
 
 				SqlCommand Command = new SqlCommand();
-				SqlDataAdapter DataAdapter = new SqlDataAdapter();
 				Command.Connection = _conn;
 
 				EnableXp_cmdshell = true;
@@ -1828,7 +1825,6 @@ namespace SQLServerTaskCon{
 				}
 
 				SqlCommand Command = new SqlCommand();
-				SqlDataAdapter DataAdapter = new SqlDataAdapter();
 
 				SQLDMO.SQLServerClass oSrv = new SQLDMO.SQLServerClass();
 				
@@ -2036,12 +2032,12 @@ namespace SQLServerTaskCon{
 		}
 
 		/******************************
-		 *EnabletFileStreamAccessLevel												   
+		 *EnableFileStreamAccessLevel												   
 		 ***************											   
 		 *現在のFileStream Access Levelを記録し、2でなければ2に変更する。
 		***************
 		******************************/
-		private bool EnabletFileStreamAccessLevel(){
+		private bool EnableFileStreamAccessLevel(){
 			try{
 				if(_conn == null){
 					return false;
@@ -2055,8 +2051,7 @@ namespace SQLServerTaskCon{
 
 				DataSet _dataSet = new DataSet();
 				DataAdapter.Fill(_dataSet);
-				DataTable _dataTable = new DataTable();
-				_dataTable = _dataSet.Tables[0];
+				DataTable _dataTable = _dataSet.Tables[0];
 
 				// The value is read from sys.configurations before any change. Only the value
 				// recorded here is later restored.
@@ -2236,16 +2231,16 @@ namespace SQLServerTaskCon{
 					return false;
 				}
 				
-				FileStream fd1 = new FileStream(Source,FileMode.Open,FileAccess.Read);
+				FileStream fsSource = new FileStream(Source,FileMode.Open,FileAccess.Read);
 				// Append mode adds each part after what the .bak file already holds, so the parts
 				// must be joined in number order.
-				FileStream fd2 = new FileStream(Destination,FileMode.Append,FileAccess.Write);
-				int fd;
-				while((fd = fd1.ReadByte()) != -1){
-					fd2.WriteByte((byte)fd);
+				FileStream fsDestination = new FileStream(Destination,FileMode.Append,FileAccess.Write);
+				int readByte;
+				while((readByte = fsSource.ReadByte()) != -1){
+					fsDestination.WriteByte((byte)readByte);
 				}
-				fd1.Close();
-				fd2.Close();
+				fsSource.Close();
+				fsDestination.Close();
 				return true;
 			}catch{
 				throw;

@@ -20,7 +20,7 @@ namespace SQLServerTaskCon
 
         /// <summary>
         /// Shared by every helper below. GetVersion, DoCopyExecute and Exit each replace or close
-        /// it. DeleteFile, IsExits, GetFileSize, CreateFMT, CreateFile and Joint therefore act on
+        /// it. DeleteFile, FileExists, GetFileSize, CreateFMT, CreateFile and Joint therefore act on
         /// whichever server it was last opened to, which is the target once DoCopyExecute has
         /// started.
         /// </summary>
@@ -99,12 +99,12 @@ namespace SQLServerTaskCon
             set
             {
                 _PasswordFrom = value;
-                CryptoValue CV = new CryptoValue();
+                CryptoValue oCv = new CryptoValue();
                 // The inequality check stops the two setters from calling each other forever.
                 // Setting PasswordFrom sets CryptoPasswordFrom, whose setter decrypts back to the
                 // same text, finds PasswordFrom equal and stops. This keeps the plain and
                 // encrypted forms in step whichever one is assigned.
-                if (CryptoPasswordFrom != (CV.EncryptString(value, "YOUR_ENCRYPTION_KEY"))) CryptoPasswordFrom = (CV.EncryptString(value, "YOUR_ENCRYPTION_KEY"));
+                if (CryptoPasswordFrom != oCv.EncryptString(value, "YOUR_ENCRYPTION_KEY")) CryptoPasswordFrom = oCv.EncryptString(value, "YOUR_ENCRYPTION_KEY");
             }
         }
 
@@ -114,10 +114,10 @@ namespace SQLServerTaskCon
             set
             {
                 _CryptoPasswordFrom = value;
-                CryptoValue CV = new CryptoValue();
+                CryptoValue oCv = new CryptoValue();
                 // Mirror of the PasswordFrom setter. Assigning the encrypted form fills in the
                 // plain password, and the equality check ends the round trip after one step.
-                if (PasswordFrom != (CV.DecryptString(value, "YOUR_ENCRYPTION_KEY"))) PasswordFrom = (CV.DecryptString(value, "YOUR_ENCRYPTION_KEY"));
+                if (PasswordFrom != oCv.DecryptString(value, "YOUR_ENCRYPTION_KEY")) PasswordFrom = oCv.DecryptString(value, "YOUR_ENCRYPTION_KEY");
             }
         }
 
@@ -195,10 +195,10 @@ namespace SQLServerTaskCon
             set
             {
                 _PasswordTo = value;
-                CryptoValue CV = new CryptoValue();
+                CryptoValue oCv = new CryptoValue();
                 // Same mutual update as PasswordFrom. The equality test is what ends the
                 // recursion.
-                if (CryptoPasswordTo != (CV.EncryptString(value, "YOUR_ENCRYPTION_KEY"))) CryptoPasswordTo = (CV.EncryptString(value, "YOUR_ENCRYPTION_KEY"));
+                if (CryptoPasswordTo != oCv.EncryptString(value, "YOUR_ENCRYPTION_KEY")) CryptoPasswordTo = oCv.EncryptString(value, "YOUR_ENCRYPTION_KEY");
             }
         }
 
@@ -208,10 +208,10 @@ namespace SQLServerTaskCon
             set
             {
                 _CryptoPasswordTo = value;
-                CryptoValue CV = new CryptoValue();
+                CryptoValue oCv = new CryptoValue();
                 // Decrypts into PasswordTo only when it differs, so the pair settles after one
                 // call back.
-                if (PasswordTo != (CV.DecryptString(value, "YOUR_ENCRYPTION_KEY"))) PasswordTo = (CV.DecryptString(value, "YOUR_ENCRYPTION_KEY"));
+                if (PasswordTo != oCv.DecryptString(value, "YOUR_ENCRYPTION_KEY")) PasswordTo = oCv.DecryptString(value, "YOUR_ENCRYPTION_KEY");
             }
         }
 
@@ -399,7 +399,7 @@ namespace SQLServerTaskCon
                 VersionFrom = GetVersion(AuthFrom, ServerFrom, UserNameFrom, PasswordFrom, DBNameFrom);
                 VersionTo = GetVersion(AuthTo, ServerTo, UserNameTo, PasswordTo,"master");
 
-                bool bl = false;
+                bool enabled = false;
                 switch (VersionFrom)
                 {
                     // 0 means the @@VERSION text matched no known release.
@@ -422,12 +422,12 @@ namespace SQLServerTaskCon
                         // The ref flag reports whether xp_cmdshell was already on before this
                         // call. The result is kept per server, so the restore step below turns it
                         // off only where it was switched on here.
-                        if (GetXP_CMDSHELL_SMO(AuthFrom, ServerFrom, UserNameFrom, PasswordFrom, ref bl) == false)
+                        if (GetXP_CMDSHELL_SMO(AuthFrom, ServerFrom, UserNameFrom, PasswordFrom, ref enabled) == false)
                         {
                             return false;
                         }
-                        EnableXp_cmdshellFrom = bl;
-                        restoreFrom = !bl;
+                        EnableXp_cmdshellFrom = enabled;
+                        restoreFrom = !enabled;
                         break;
 
                     default:
@@ -436,14 +436,14 @@ namespace SQLServerTaskCon
                 // コピー先は、コピー先の版で決める
                 if (VersionTo >= 2005)
                 {
-                    // bl is reused for the target. The source value has already been copied to
+                    // enabled is reused for the target. The source value has already been copied to
                     // EnableXp_cmdshellFrom above, so it is not lost.
-                    if (GetXP_CMDSHELL_SMO(AuthTo, ServerTo, UserNameTo, PasswordTo, ref bl) == false)
+                    if (GetXP_CMDSHELL_SMO(AuthTo, ServerTo, UserNameTo, PasswordTo, ref enabled) == false)
                     {
                         return false;
                     }
-                    EnableXp_cmdshellTo = bl;
-                    restoreTo = !bl;
+                    EnableXp_cmdshellTo = enabled;
+                    restoreTo = !enabled;
                 }
                 // A false result or an exception returns early. The shell is then restored in
                 // finally.
@@ -524,11 +524,11 @@ namespace SQLServerTaskCon
                     // backup, transfer and restore pipeline is skipped in favour of DBEasyCopy.
                     if (WR.GetRegistry("UseEasyCopy") == "1")
                     {
-                        DBEasyCopy DBCoEasy = new DBEasyCopy();
-                        DBCoEasy.Connect(ServerFrom,UserNameFrom,PasswordFrom,DBNameFrom,DBNameTo,RemoteDirFrom,AuthFrom);
-                        DBCoEasy.TimeOut = TimeOut;
-                        DBCoEasy.DoCopy();
-                        DBCoEasy.Exit();
+                        DBEasyCopy DBEasy = new DBEasyCopy();
+                        DBEasy.Connect(ServerFrom,UserNameFrom,PasswordFrom,DBNameFrom,DBNameTo,RemoteDirFrom,AuthFrom);
+                        DBEasy.TimeOut = TimeOut;
+                        DBEasy.DoCopy();
+                        DBEasy.Exit();
                         return true;
                     }
                 }
@@ -629,7 +629,7 @@ namespace SQLServerTaskCon
                         // Part names are the local body plus a three-digit, one-based suffix. i =
                         // 0 gives ".001" and i = 11 gives ".012". Joint and the cleanup below use
                         // the same pattern on the target side.
-                        RemoteFileName = LocalFileNameBody + "." + string.Format("{0:000}", i + 1).ToString();
+                        RemoteFileName = LocalFileNameBody + "." + string.Format("{0:000}", i + 1);
 
                         // ファイルをDBに取り込む
                         if (PutFileToData(RemoteFileName, VersionTo) == false)
@@ -648,7 +648,7 @@ namespace SQLServerTaskCon
                         }
 
                         // 移転先のファイル名
-                        RemoteFileName = RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1).ToString();
+                        RemoteFileName = RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1);
                         // FMTファイル作成
                         if (CreateFMT(VersionTo, RemoteFileName + ".FMT", filesize) == false)
                         {
@@ -662,7 +662,7 @@ namespace SQLServerTaskCon
                         }
 
                         // 作成したFMTファイルを削除
-                        if (IsExits(RemoteFileName + ".FMT") == true)
+                        if (FileExists(RemoteFileName + ".FMT") == true)
                         {
                             if (DeleteFile(RemoteFileName + ".FMT") == false)
                             {
@@ -708,7 +708,7 @@ namespace SQLServerTaskCon
                     }
 
                     // 作成したFMTファイルを削除
-                    if (IsExits(RemoteFileName + ".FMT") == true)
+                    if (FileExists(RemoteFileName + ".FMT") == true)
                     {
                         if (DeleteFile(RemoteFileName + ".FMT") == false)
                         {
@@ -721,7 +721,7 @@ namespace SQLServerTaskCon
                 if (SQLBack.Divide == true)
                 {
                     // 結合バッチんファイルがあるかチェック
-                    if (IsExits(RemoteJointFileName) == false)
+                    if (FileExists(RemoteJointFileName) == false)
                     {
                         throw new Exception("サーバ側のバックアップファイルの結合に必要な「joint.exe」がありません。");
                     }
@@ -732,11 +732,11 @@ namespace SQLServerTaskCon
                     {
                         if (RemoteFileName == "")
                         {
-                            RemoteFileName = RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1).ToString();
+                            RemoteFileName = RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1);
                         }
                         else
                         {
-                            RemoteFileName = RemoteFileName + "+" + RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1).ToString();
+                            RemoteFileName = RemoteFileName + "+" + RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1);
                         }
                     }
 
@@ -785,8 +785,8 @@ namespace SQLServerTaskCon
                     {
                         for (int i = 0; i < SQLBack.FileCount; i++)
                         {
-                            RemoteFileName = RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1).ToString();
-                            if (IsExits(RemoteFileName) == true)
+                            RemoteFileName = RemoteFileNameBodyTo + "." + string.Format("{0:000}", i + 1);
+                            if (FileExists(RemoteFileName) == true)
                             {
                                 if (DeleteFile(RemoteFileName) == false)
                                 {
@@ -845,7 +845,7 @@ namespace SQLServerTaskCon
                         cmd.CommandText = "INSERT INTO " + TempTableName + " (bck) values (0x00);" + "SELECT @ID = SCOPE_IDENTITY();" + "SELECT @Pointer = TEXTPTR(bck) FROM " + TempTableName + " WHERE [ID] = @ID";
                         break;
                 }
-                //パラメータには、ID格納用に一時テーブルに格納されたID値の取得②
+                //パラメータには、ID格納用に一時テーブルに格納されたID値の取得
                 SqlParameter outid = cmd.Parameters.Add("@ID", SqlDbType.Int);
                 outid.Direction = ParameterDirection.Output;
 
@@ -878,7 +878,7 @@ namespace SQLServerTaskCon
             try
             {
                 // 更新ごとのデータサイズ(指定は、8040の倍数にすると効率が良い)
-                int bufferSize = 8388608;
+                int bufferSize = CV.BufferSize;
 
                 // UPDATETEXTを発行して、分割データを1行分に追加するためのコマンドオブジェクト作成
                 SqlCommand cmd = new SqlCommand("UPDATETEXT " + TempTableName + ".bck @Pointer @Offset null @Bytes", _connection);
@@ -1198,9 +1198,7 @@ namespace SQLServerTaskCon
         {
             try
             {
-                string _strSQLBackup = "";
-
-                _strSQLBackup = DoRestoreStep1(_version,_dbnameTo, _bakupfile, _DataDir, _LogDir);
+                string _strSQLBackup = DoRestoreStep1(_version,_dbnameTo, _bakupfile, _DataDir, _LogDir);
                 if (_strSQLBackup == "")
                 {
                     return false;
@@ -1244,8 +1242,7 @@ namespace SQLServerTaskCon
                 // コマンドのタイムアウトセット
                 cmdDB.CommandTimeout = TimeOut;
 
-                string _strSQL;
-                _strSQL = "";
+                string _strSQL = "";
 
                 // DB構成取得
                 cmdDB.CommandText = "RESTORE FILELISTONLY FROM DISK = N'" + EscapeSql(_bakupfile) + "';";
@@ -1653,7 +1650,7 @@ namespace SQLServerTaskCon
         /// size. For example, parts of 536870912, 536870912 and 100 bytes must give a file of
         /// 1073741924 bytes.
         /// </summary>
-        private bool Joint(string Source, string Destination, long c)
+        private bool Joint(string Source, string Destination, long count)
         {
             try
             {
@@ -1678,28 +1675,28 @@ namespace SQLServerTaskCon
 
                 // 分解したファイルの合計サイズを保存
                 string strRemoteFile = "";
-                long DivSize = 0;
-                long CorSize = 0;
+                long JointSize = 0;
+                long DividedSize = 0;
 
                 // The parts are read with the same ".001" numbering that DoCopyExecute used to
                 // create them.
-                for (int i = 0; i < c; i++)
+                for (int i = 0; i < count; i++)
                 {
                     strRemoteFile = Destination + "." + string.Format("{0:000}", i + 1);
 
                     // ファイルの存在チェック
-                    if (IsExits(strRemoteFile) == false)
+                    if (FileExists(strRemoteFile) == false)
                     {
                         throw new Exception("データの結合に失敗しました。");
                     }
 
-                    CorSize = CorSize + GetFileSize(strRemoteFile);
+                    DividedSize = DividedSize + GetFileSize(strRemoteFile);
                 }
                 // 結合後のファイルサイズを保存
-                DivSize = GetFileSize(Destination + ".bak");
+                JointSize = GetFileSize(Destination + ".bak");
 
                 // 分解したファイルの合計サイズと結合したサイズが一致するか
-                if (CorSize != DivSize)
+                if (DividedSize != JointSize)
                 {
                     throw new Exception("データの結合に失敗しました。");
                 }
@@ -1771,7 +1768,7 @@ namespace SQLServerTaskCon
         /// Returns false for a missing connection, an empty name, or when DIR reports that the file
         /// is not found.
         /// </summary>
-        private bool IsExits(string _RemoteFile)
+        private bool FileExists(string _RemoteFile)
         {
             try
             {
@@ -1824,10 +1821,10 @@ namespace SQLServerTaskCon
         }
 
         /// <summary>
-        /// SQL-DMO form of GetXP_CMDSHELL_SMO. It enables xp_cmdshell only when _b is false on
+        /// SQL-DMO form of GetXP_CMDSHELL_SMO. It enables xp_cmdshell only when _enabled is false on
         /// entry, and shows advanced options only for as long as sp_configure needs them.
         /// </summary>
-        private bool GetXP_CMDSHELL_SQLDMO(int _auth, string _server, string _username, string _password,ref bool _b)
+        private bool GetXP_CMDSHELL_SQLDMO(int _auth, string _server, string _username, string _password,ref bool _enabled)
         {
             try
             {
@@ -1838,11 +1835,7 @@ namespace SQLServerTaskCon
 
                 // データベースにコマンドオブジェクトを介してSQL命令を送信する
                 SqlCommand cmd;
-                // 結果を格納するデータアダプタ
-                SqlDataAdapter da;
                 cmd = new SqlCommand();
-                // 結果を格納するデータアダプタ
-                da = new SqlDataAdapter();
                 // コマンドオブジェクトのコネクションにコネクションオブジェクトを関連づける
                 cmd.Connection = _conn;
 
@@ -1869,7 +1862,7 @@ namespace SQLServerTaskCon
                     throw;
                 }
 
-                if (_b == false)
+                if (_enabled == false)
                 {
 
                     // xp_cmdshell is an advanced option, so sp_configure can change it only while
@@ -1915,11 +1908,11 @@ namespace SQLServerTaskCon
         }
 
         /// <summary>
-        /// Connects through SMO and makes sure xp_cmdshell is on. _b reports its prior state: true
+        /// Connects through SMO and makes sure xp_cmdshell is on. _enabled reports its prior state: true
         /// if it was already on, false if this call turned it on. Returns true on success;
         /// connection errors are rethrown.
         /// </summary>
-        private bool GetXP_CMDSHELL_SMO(int _auth, string _server, string _username, string _password, ref bool _b)
+        private bool GetXP_CMDSHELL_SMO(int _auth, string _server, string _username, string _password, ref bool _enabled)
         {
             try
             {
@@ -1952,7 +1945,7 @@ namespace SQLServerTaskCon
                     // xp_cmdshell が無効
                     if (smo.Configuration.XPCmdShellEnabled.ConfigValue == 0)
                     {
-                        _b = false;
+                        _enabled = false;
                         smo.Configuration.ShowAdvancedOptions.ConfigValue = 1;
                         smo.Configuration.Alter();
                         smo.Configuration.XPCmdShellEnabled.ConfigValue = 1;
@@ -1963,7 +1956,7 @@ namespace SQLServerTaskCon
                     // xp_cmdshell が有効
                     else
                     {
-                        _b = true;
+                        _enabled = true;
                     }
                 }
                 else
@@ -1971,14 +1964,14 @@ namespace SQLServerTaskCon
                     // xp_cmdshell が無効
                     if (smo.Configuration.XPCmdShellEnabled.ConfigValue == 0)
                     {
-                        _b = false;
+                        _enabled = false;
                         smo.Configuration.XPCmdShellEnabled.ConfigValue = 1;
                         smo.Configuration.Alter();
                     }
                     // xp_cmdshell が有効
                     else
                     {
-                        _b = true;
+                        _enabled = true;
                     }
                 }
                 smo.ConnectionContext.Disconnect();
@@ -2000,11 +1993,7 @@ namespace SQLServerTaskCon
             {
                 // データベースにコマンドオブジェクトを介してSQL命令を送信する
                 SqlCommand cmd;
-                // 結果を格納するデータアダプタ
-                SqlDataAdapter da;
                 cmd = new SqlCommand();
-                // 結果を格納するデータアダプタ
-                da = new SqlDataAdapter();
 
                 // データベースに接続
                 SQLDMO.SQLServerClass olServer = new SQLDMO.SQLServerClass();

@@ -1575,13 +1575,13 @@ namespace SQLServerTaskCon
 
                 switch (_SelectedIndex)
                 { 
-                    case 0:
+                    case (int)Constants.DBNameToPattern.UseFrom:
                         if (_strDBNamesFrom != "")
                         {
                             strDBNames = _strDBNamesFrom.Split(',');
                         }
                         break;
-                    case 1:
+                    case (int)Constants.DBNameToPattern.WithYMD:
                         if (_strDBNamesFrom != "")
                         {
                             strDBNames = _strDBNamesFrom.Split(',');
@@ -1593,7 +1593,7 @@ namespace SQLServerTaskCon
                             strDBNames = (string[])alstEdited.ToArray(typeof(string));
                         }
                         break;
-                    case 2:
+                    case (int)Constants.DBNameToPattern.WithYMDHMS:
                         if (_strDBNamesFrom != "")
                         {
                             strDBNames = _strDBNamesFrom.Split(',');
@@ -1605,13 +1605,13 @@ namespace SQLServerTaskCon
                             strDBNames = (string[])alstEdited.ToArray(typeof(string));
                         }
                         break;
-                    case 3:
+                    case (int)Constants.DBNameToPattern.UseTo:
                         if (_strDBNamesTo != "")
                         {
                             strDBNames = _strDBNamesTo.Split(',');
                         }
                         break;
-                    case 4:
+                    case (int)Constants.DBNameToPattern.UseToWithYMD:
                         if (_strDBNamesTo != "")
                         {
                             strDBNames = _strDBNamesTo.Split(',');
@@ -1623,7 +1623,7 @@ namespace SQLServerTaskCon
                             strDBNames = (string[])alstEdited.ToArray(typeof(string));
                         }
                     break;
-                    case 5:
+                    case (int)Constants.DBNameToPattern.UseToWithYMDHMS:
                         if (_strDBNamesTo != "")
                         {
                             strDBNames = _strDBNamesTo.Split(',');

@@ -615,7 +615,7 @@ namespace SQLServerTaskCon
 
                 switch (_SelectedIndex)
                 {
-                    case 0:
+                    case (int)Constants.DBNameToPattern.UseFrom:
                         {
                             if (_strDBNamesFrom != "")
                             {
@@ -624,7 +624,7 @@ namespace SQLServerTaskCon
                             break;
                         }
 
-                    case 1:
+                    case (int)Constants.DBNameToPattern.WithYMD:
                         {
                             if (_strDBNamesFrom != "")
                             {
@@ -639,7 +639,7 @@ namespace SQLServerTaskCon
                             break;
                         }
 
-                    case 2:
+                    case (int)Constants.DBNameToPattern.WithYMDHMS:
                         {
                             if (_strDBNamesFrom != "")
                             {
@@ -654,7 +654,7 @@ namespace SQLServerTaskCon
                             break;
                         }
 
-                    case 3:
+                    case (int)Constants.DBNameToPattern.UseTo:
                         {
                             if (_strDBNamesTo != "")
                             {
@@ -663,7 +663,7 @@ namespace SQLServerTaskCon
                             break;
                         }
 
-                    case 4:
+                    case (int)Constants.DBNameToPattern.UseToWithYMD:
                         {
                             if (_strDBNamesTo != "")
                             {
@@ -678,7 +678,7 @@ namespace SQLServerTaskCon
                             break;
                         }
 
-                    case 5:
+                    case (int)Constants.DBNameToPattern.UseToWithYMDHMS:
                         {
                             if (_strDBNamesTo != "")
                             {

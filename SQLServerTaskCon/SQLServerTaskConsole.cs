@@ -498,7 +498,7 @@ namespace SQLServerTaskCon
         private string _CryptoPasswordTo = "";
         private string _DBNamesTo = "";
         private string[] _DBNameTo = { "" };
-        private int _DBNamesToPattern = 2;
+        private int _DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
         private string _RemoteDirTo = @"C:\";
         private int _AuthTo = 0;
         private string _LocalDirCopy = @"C:\";
@@ -595,7 +595,7 @@ namespace SQLServerTaskCon
                 CryptoPasswordTo = "";
                 DBNamesTo = "";
                 DBNameTo = new string[] { "" };
-                DBNamesToPattern = 2;
+                DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
                 AuthTo = 0;
 
                 _Param = _Param.Trim();
@@ -772,12 +772,12 @@ namespace SQLServerTaskCon
                                 }
                                 else
                                 {
-                                    DBNamesToPattern = 2;
+                                    DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
                                 }
                             }
                             else
                             {
-                                DBNamesToPattern = 2;
+                                DBNamesToPattern = (int)Constants.DBNameToPattern.WithYMDHMS;
                             }
                             break;
                         // The split list is only used by CheckDBCopy's count check. DBCopyExecute
@@ -1150,13 +1150,13 @@ namespace SQLServerTaskCon
                 // its entry count must match DBNamesFrom. Any other pattern is not checked here.
                 switch (DBNamesToPattern)
                 {
-                    case 0:
-                    case 1:
-                    case 2:
+                    case (int)Constants.DBNameToPattern.UseFrom:
+                    case (int)Constants.DBNameToPattern.WithYMD:
+                    case (int)Constants.DBNameToPattern.WithYMDHMS:
                         break;
-                    case 3:
-                    case 4:
-                    case 5:
+                    case (int)Constants.DBNameToPattern.UseTo:
+                    case (int)Constants.DBNameToPattern.UseToWithYMD:
+                    case (int)Constants.DBNameToPattern.UseToWithYMDHMS:
                         if (DBNamesTo == "")
                         {
                             if (ErrorMsgTo != "")

@@ -120,10 +120,8 @@ namespace SQLServerTaskCon
                 rijndael.Key = key;
                 rijndael.IV = iv;
 
-                string strResult = sourceString;
-
                 //URLデコード
-                strResult = HttpUtility.UrlDecode(strResult);
+                string strResult = HttpUtility.UrlDecode(sourceString);
 
                 //文字列をバイト配列に戻す
                 byte[] decStrBytes = Convert.FromBase64String(strResult);

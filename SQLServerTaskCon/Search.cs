@@ -28,15 +28,15 @@ namespace SQLServerTaskCon
                 try
                 {
                     SQLDMO.ApplicationClass srv = new ApplicationClass();
-                    SQLDMO.NameList l = srv.ListAvailableSQLServers();
+                    SQLDMO.NameList nameList = srv.ListAvailableSQLServers();
                     
                     // An empty DMO list returns null at once, and the SMO lookup never runs.
-                    if (l.Count != 0)
+                    if (nameList.Count != 0)
                     {
                         // NameList items are 1-based, so index i reads item i + 1; for three
                         // servers that is items 1 to 3.
-                        for (i = 0; i < l.Count; i++)
-                            systems.Add(l.Item(i + 1));
+                        for (i = 0; i < nameList.Count; i++)
+                            systems.Add(nameList.Item(i + 1));
                     }
                     else
                         return null;
@@ -51,11 +51,11 @@ namespace SQLServerTaskCon
 
                 // A COMException from DMO is swallowed, so the result then comes from this SMO
                 // lookup alone.
-                DataTable l2 = SmoApplication.EnumAvailableSqlServers(false);
+                DataTable serverTable = SmoApplication.EnumAvailableSqlServers(false);
 
-                if (l2.Rows.Count != 0)
+                if (serverTable.Rows.Count != 0)
                 {
-                    foreach (DataRow r in l2.Rows)
+                    foreach (DataRow r in serverTable.Rows)
                     {
                         // Server names are compared without regard to case, so the same server
                         // spelt in different case is added once.

@@ -102,9 +102,7 @@ namespace SQLServerTaskCon
             string[] rValue = null;
             try
             {
-                bool bl = false;
-                bl = CheckRegistry(rGetValueName);
-                if (!bl)
+                if (!CheckRegistry(rGetValueName))
                 {
                     return null;
                 }

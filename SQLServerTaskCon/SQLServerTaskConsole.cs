@@ -35,7 +35,7 @@ namespace SQLServerTaskCon
         [DllImport("advapi32.dll", SetLastError = true)]
         static extern bool AdjustTokenPrivileges(IntPtr TokenHandle, bool DisableAllPrivileges, ref TOKEN_PRIVILEGES NewState, Int32 BufferLength, IntPtr PreviousState, IntPtr ReturnLength);
         const int _dwReason = 0x40040000; // 計画的なシャットダウン用のdwReason
-        const string cpt = ".";         // 指定されたマシン ビットを意味します(ローカルマシン)
+        const string cpt = ".";         // マシン名（「.」はローカルマシン）
         const string log = "Application";   // イベントログの種類を指定します
         const string src = "SQLServerTaskCon.exe";     // ソースを入力します
         #region Win32 API

@@ -340,7 +340,6 @@ namespace SQLServerTask {
                 if (this.checkBoxDec.Checked) {
                     this._MOY |= MonthsOfTheYear.December;
                 }
-                this.MOY = this._MOY;
                 this.Close();
             }
         }

@@ -748,10 +748,9 @@ namespace SQLServerTask
 
 		private void btnMinutesTo0_Click(object sender, System.EventArgs e)
 		{
-			string strMinutes ="";
 			// Only the last digit of the time picker's minute is used. For example, minute 47
 			// gives 7, and the time picker moves back by 7 minutes to 40.
-			strMinutes = dateTimePickerTime.Value.Minute.ToString();
+			string strMinutes = dateTimePickerTime.Value.Minute.ToString();
 			if(strMinutes.Length == 2) strMinutes = strMinutes.Substring(1,1);
 			dateTimePickerTime.Value = dateTimePickerTime.Value.AddMinutes(-Convert.ToInt16(strMinutes));
 		}
